@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
-using System.Diagnostics.Eventing.Reader;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Windows.Forms;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 #pragma warning disable CS0168
 namespace BrireRa
@@ -579,7 +576,7 @@ namespace BrireRa
 
             // The number must hold a space. Temp[1] throws when it is missing, and a non-numeric
             // progressive throws in ToInt32.
-            Temp = NumeroFIR.Split(" ");
+            Temp = NumeroFIR.Split(' ');
 
             IDFIR = Temp[0];
             Progressivo = Convert.ToInt32(Temp[1]);
@@ -866,7 +863,7 @@ namespace BrireRa
                         // The result of each form is expected as "STATUS|text|number". When there
                         // are fewer than three parts, the inner catch logs the error and the form
                         // is left out of the merge.
-                        string[] Parti = tempEsito.Split("|");
+                        string[] Parti = tempEsito.Split('|');
                         try
                         {
                             if (Parti[2].Trim() != "")
@@ -1233,7 +1230,7 @@ namespace BrireRa
 
                         if (NumeroFIR.Contains("ERR|") == false)
                         {
-                            string[] tmmp = NumeroFIR.Split(" ");
+                            string[] tmmp = NumeroFIR.Split(' ');
                             string DaEvadere = "SS";
                             if (tmmp[0] != "")
                             {
@@ -2576,7 +2573,7 @@ namespace BrireRa
 
                                     Esito = "Generazione PDF";
 
-                                    string[] FF = NumeroFIR.Split(" ");
+                                    string[] FF = NumeroFIR.Split(' ');
 
                                     int Pro = Convert.ToInt32(FF[1]);
                                     IDFIR = FF[0];
@@ -2739,7 +2736,7 @@ namespace BrireRa
                 if (NumeroFIR.Trim() != "")
                 {
                     // The number must be "BLOCK PROGRESSIVE", otherwise PStrg[1] throws.
-                    PStrg = NumeroFIR.Split(" ");
+                    PStrg = NumeroFIR.Split(' ');
                     IDFIR = PStrg[0];
                     Progressivo = Convert.ToInt32(PStrg[1]);
 

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -354,7 +353,7 @@ namespace BrireRa
                     // The download folder is normalised to an absolute path ending in exactly one
                     // separator, so the prefix test below cannot match a sibling folder that
                     // merely starts with the same name.
-                    string cartellaCompleta = Path.TrimEndingDirectorySeparator(Path.GetFullPath(cartella)) + Path.DirectorySeparatorChar;
+                    string cartellaCompleta = Path.GetFullPath(cartella).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string nomefileCompleto = Path.GetFullPath(nomefile);
                     // The server-supplied file name is accepted only if its resolved full path
                     // stays inside the configured folder; a name containing ".." or a rooted path

@@ -88,6 +88,8 @@ public class Rentri
 						EndPointRoot = "https://demoapi.rentri.gov.it/";
 						Audience = "rentrigov.demo.api" ;
  			        }
+			        if (RaltaRo.Properties.Settings.Default.RentriEndPoint != "")
+			        	EndPointRoot = RaltaRo.Properties.Settings.Default.RentriEndPoint;
 				    RentriAuth = new Autenticazione(P12, PWD, PIVA, Audience, "", "");
 				    
 				    Ditta.PIVA = PIVA;
@@ -194,7 +196,7 @@ public class Rentri
 				throw new HttpRequestException("Operazione non consentita su questo elemento (403) ~ " + responsestring);
 			case HttpStatusCode.NotFound:
 				throw new HttpRequestException("Elemento non trovato sul database RENTRI (404) ~ " + responsestring);
-			case HttpStatusCode.TooManyRequests:
+			case (HttpStatusCode)429:
 				throw new HttpRequestException("Troppe richieste. Questa risposta viene restituita quando vengono rilevate più di 100 richieste in 5s, in caso occorre attendere 10s per effettuare una nuova richiesta. (429) ~ " + responsestring);
 			case HttpStatusCode.InternalServerError:
 				throw new HttpRequestException("Errore interno nel sistema RENTRI. Contattare l'assistenza tecnica del RENTRI (500) ~ " + responsestring);

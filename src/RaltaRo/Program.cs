@@ -1,5 +1,7 @@
 using System;
+#if NETFRAMEWORK
 using System.Windows.Forms;
+#endif
 using Newtonsoft.Json;
 
 namespace RaltaRo
@@ -21,6 +23,7 @@ namespace RaltaRo
             
             // Any argument at all selects console mode. A caller that passes nothing gets the
             // window, never a console reply.
+#if NETFRAMEWORK
             if (args.Length == 0)
             {
                 // Avvio normale (GUI)
@@ -33,6 +36,7 @@ namespace RaltaRo
                 Application.Run(new frmMain());
             }
             else
+#endif
             {
                 // In console mode the caller reads the reply from standard output. Log entries go
                 // through ScriviLog, not the console, so they never mix with the reply.

@@ -26,7 +26,7 @@ namespace BrireRa.Classi.Common
                 {
                     // Entry names are relative, so extraction rebuilds the same tree; on Windows
                     // they keep backslashes.
-                    string entryName = Path.GetRelativePath(cartellaOrigine, file);
+                    string entryName = file.Substring(cartellaOrigine.Length).TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                     var entry = new ZipEntry(entryName);
                     zip.PutNextEntry(entry);
 

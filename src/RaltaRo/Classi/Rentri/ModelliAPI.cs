@@ -3,8 +3,6 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using BrireRa.Classi.Common;
-using System.Diagnostics.Eventing.Reader;
-using System.Drawing.Printing;
 
 namespace RaltaRo.Classi.Rentri
 {

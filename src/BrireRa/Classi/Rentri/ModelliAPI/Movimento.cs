@@ -211,14 +211,14 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                         riferimenti.riferimento_operazione = new List<RiferimentoOperazione>();
                         // Splitting on a single space yields empty items when there are double
                         // spaces. Those items fail parsing below and are skipped.
-                        string[] carichi = m.RIF_CARICO.Split(" ");
+                        string[] carichi = m.RIF_CARICO.Split(' ');
                         foreach (string caricoCorrente in carichi)
                         {
                             RiferimentoOperazione riferimento = new RiferimentoOperazione();
                             int anno = 0;
                             string identificativo = "";
                             int num = 0;
-                            string[] stringa = caricoCorrente.Split("/");
+                            string[] stringa = caricoCorrente.Split('/');
                             // A malformed item, such as a missing part or a non-numeric year,
                             // lands in the catch and is dropped without an error message. Extra
                             // parts after the third are ignored.

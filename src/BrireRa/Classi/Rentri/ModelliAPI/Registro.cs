@@ -126,8 +126,8 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
             if (attivita.Contains("Recupero") || attivita.Contains("Smaltimento"))
             {
                 attivita_rec_smalt = new List<string>();
-                attivita_rec_smalt.AddRange(r.RECUPERO.Split(" ").ToList());
-                attivita_rec_smalt.AddRange(r.SMALTIMENTO.Split(" ").ToList());
+                attivita_rec_smalt.AddRange(r.RECUPERO.Split(' ').ToList());
+                attivita_rec_smalt.AddRange(r.SMALTIMENTO.Split(' ').ToList());
             }
             else
             {
