@@ -1,0 +1,67 @@
+#!/usr/bin/env bash
+# Starts the stand-ins the program needs on this machine (see README):
+#  - MariaDB, standing in for the ERP's SQL Server, with its own data folder under stubs/run/,
+#    the schema of db/ for the companies 0001 and 0002 and the demo rows;
+#  - SqlProxy (stubs/SqlProxy), the T-SQL proxy between the ODBC driver and MariaDB;
+#  - the ODBC data source GECOEVOLUTION (user sa) in /etc/odbc.ini;
+#  - the demo certificates (0001 RSA, 0002 EC P-256), placed in the program's output folders.
+# Each run starts from a fresh database. Stop everything with stubs/stop.sh.
+set -euo pipefail
+here=$(cd "$(dirname "$0")" && pwd)
+root=$(dirname "$here")
+run=$here/run
+DB_PORT=${DB_PORT:-3316}
+PROXY_PORT=${PROXY_PORT:-3317}
+bash "$here/stop.sh" > /dev/null 2>&1 || true
+mkdir -p "$run/pdf/0001" "$run/pdf/0002" "$run/cert"
+
+# MariaDB
+if [ ! -d "$run/db/mysql" ]; then
+  mkdir -p "$run/db"
+  mariadb-install-db --no-defaults --datadir="$run/db" --user=root --auth-root-authentication-method=normal > "$run/install.log" 2>&1
+fi
+mariadbd --no-defaults --datadir="$run/db" --socket="$run/mysqld.sock" --port=$DB_PORT --bind-address=127.0.0.1 \
+  --pid-file="$run/mysqld.pid" --lower-case-table-names=1 --sql-mode=MSSQL,NO_BACKSLASH_ESCAPES --skip-ssl \
+  --skip-name-resolve --user=root --log-error="$run/mysqld.err" > /dev/null 2>&1 &
+for i in $(seq 60); do [ -S "$run/mysqld.sock" ] && mariadb -S "$run/mysqld.sock" -u root -e "select 1" > /dev/null 2>&1 && break; sleep 1; done
+sql() { mariadb -S "$run/mysqld.sock" -u root "$@"; }
+sql -e "DROP DATABASE IF EXISTS gecoevolution; CREATE DATABASE gecoevolution;
+  CREATE USER IF NOT EXISTS 'sa'@'%' IDENTIFIED BY '<password>'; GRANT ALL ON *.* TO 'sa'@'%';"
+{
+  cat "$root/db/schema.sql"
+  for d in 0001 0002; do sed "s/{DITTA}/$d/g" "$root/db/ditta.sql"; done
+  sed "s|{PDF}|$run/pdf/|g" "$root/db/demo.sql"
+  echo "CREATE FUNCTION int32(x BIGINT) RETURNS INT DETERMINISTIC RETURN x;"
+} | sql gecoevolution
+bits=$(sql -N -e "SELECT GROUP_CONCAT(DISTINCT COLUMN_NAME) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA='gecoevolution' AND DATA_TYPE='bit'")
+
+# T-SQL proxy
+dotnet build -c Release -v q -nologo "$here/SqlProxy/SqlProxy.csproj" > "$run/build.log"
+dotnet "$here/SqlProxy/bin/Release/net10.0/SqlProxy.dll" $PROXY_PORT 127.0.0.1 $DB_PORT "$bits" > "$run/proxy.log" 2>&1 &
+echo $! > "$run/proxy.pid"
+
+# ODBC data source
+driver=$(grep -q '^\[MariaDB Unicode\]' /etc/odbcinst.ini 2>/dev/null && echo "MariaDB Unicode" || echo "$(find /usr/lib -name libmaodbc.so | head -1)")
+touch /etc/odbc.ini
+sed -i '/^\[GECOEVOLUTION\]/,/^$/d' /etc/odbc.ini
+printf '[GECOEVOLUTION]\nDriver = %s\nServer = 127.0.0.1\nPort = %s\nDatabase = gecoevolution\nNO_SSPS = 1\n\n' "$driver" $PROXY_PORT >> /etc/odbc.ini
+
+# Demo certificates: <VAT number>.P12 (password in DITTA_RIFI.RENTRI_PASSWORD) and .CER
+cert() { # company VAT password key-options
+  local f="$run/cert/$2"
+  if [ ! -f "$f.P12" ]; then
+    openssl req -x509 -newkey $4 -nodes -days 3650 -keyout "$f.key" -out "$f.pem" \
+      -subj "/C=IT/O=Demo $1/serialNumber=$2/CN=$2" > /dev/null 2>&1
+    openssl pkcs12 -export -inkey "$f.key" -in "$f.pem" -out "$f.P12" -passout "pass:$3" \
+      -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
+    openssl x509 -in "$f.pem" -outform DER -out "$f.CER"
+  fi
+  for out in "$root/src/bin/Release/net48" "$root/src/bin/Release/net10.0"; do
+    mkdir -p "$out"; cp "$f.P12" "$f.CER" "$out/"
+  done
+}
+cert 0001 12345678901 demo0001 rsa:2048
+cert 0002 10987654321 demo0002 "ec -pkeyopt ec_paramgen_curve:P-256"
+
+for i in $(seq 30); do (echo > /dev/tcp/127.0.0.1/$PROXY_PORT) 2>/dev/null && break; sleep 1; done
+echo "stand-ins started"
