@@ -3,6 +3,8 @@
 #  - MariaDB, standing in for the ERP's SQL Server, with its own data folder under stubs/run/,
 #    the schema of db/ for the companies 0001 and 0002 and the demo rows;
 #  - SqlProxy (stubs/SqlProxy), the T-SQL proxy between the ODBC driver and MariaDB;
+#  - Registry (stubs/Registry), the waste registry's REST API on 127.0.0.1:$REGISTRY_PORT, with the seed
+#    data of stubs/Registry/seed.json (the address is the program's RentriEndPoint setting);
 #  - the ODBC data source GECOEVOLUTION (user sa) in /etc/odbc.ini;
 #  - the demo certificates (0001 RSA, 0002 EC P-256), placed in the program's output folders.
 # Each run starts from a fresh database. Stop everything with stubs/stop.sh.
@@ -12,6 +14,7 @@ root=$(dirname "$here")
 run=$here/run
 DB_PORT=${DB_PORT:-3316}
 PROXY_PORT=${PROXY_PORT:-3317}
+REGISTRY_PORT=${REGISTRY_PORT:-8318}
 bash "$here/stop.sh" > /dev/null 2>&1 || true
 mkdir -p "$run/pdf/0001" "$run/pdf/0002" "$run/cert"
 
@@ -40,6 +43,11 @@ dotnet build -c Release -v q -nologo "$here/SqlProxy/SqlProxy.csproj" > "$run/bu
 dotnet "$here/SqlProxy/bin/Release/net10.0/SqlProxy.dll" $PROXY_PORT 127.0.0.1 $DB_PORT "$bits" > "$run/proxy.log" 2>&1 &
 echo $! > "$run/proxy.pid"
 
+# Registry stand-in
+dotnet build -c Release -v q -nologo "$here/Registry/Registry.csproj" >> "$run/build.log"
+dotnet "$here/Registry/bin/Release/net10.0/Registry.dll" --seed "$here/Registry/seed.json" --urls "http://127.0.0.1:$REGISTRY_PORT" --Logging:LogLevel:Default=Warning > "$run/registry.log" 2>&1 &
+echo $! > "$run/registry.pid"
+
 # ODBC data source
 driver=$(grep -q '^\[MariaDB Unicode\]' /etc/odbcinst.ini 2>/dev/null && echo "MariaDB Unicode" || echo "$(find /usr/lib -name libmaodbc.so | head -1)")
 touch /etc/odbc.ini
@@ -63,5 +71,7 @@ cert() { # company VAT password key-options
 cert 0001 12345678901 demo0001 rsa:2048
 cert 0002 10987654321 demo0002 "ec -pkeyopt ec_paramgen_curve:P-256"
 
-for i in $(seq 30); do (echo > /dev/tcp/127.0.0.1/$PROXY_PORT) 2>/dev/null && break; sleep 1; done
+for p in $PROXY_PORT $REGISTRY_PORT; do
+  for i in $(seq 30); do (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null && break; sleep 1; done
+done
 echo "stand-ins started"

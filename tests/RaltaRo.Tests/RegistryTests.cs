@@ -1,0 +1,52 @@
+using System.Net;
+using System.Text;
+using BrireRa;
+using SolteTra;
+
+namespace RaltaRo.Tests;
+
+/// <summary>The registry stand-in: authentication and the local units, through the program as a user starts it.</summary>
+public class RegistryTests
+{
+    const string Odbc = DatabaseTests.Odbc;
+
+    [Fact]
+    public void RulSalvaLeUnitaLocali()
+    {
+        Assert.Equal("OK", Programma.Mono("RUL", "0001", Odbc));
+        Assert.Equal(2L, Convert.ToInt64(DatabaseTests.Scalare("select count(*) from RE_UNILOC0001 where N_ISCRI like 'OP0000000001-%'")));
+        Assert.Equal("146", DatabaseTests.Scalare("select ID_COMU from RE_UNILOC0001 where N_ISCRI = 'OP0000000001-MI0001'"));
+    }
+
+    [Fact]
+    public void CertificatoDiUnAltroSoggettoRifiutato()
+    {
+        // Company 0009's certificate file is named after a VAT number its subject does not carry.
+        var db = new Connessione(Odbc);
+        db.ExecuteNonQuerySecco("INSERT INTO Ditta (CODDIT, RAGDIT, INDIRIZZO, CAP, CITTA, PROVI, CONS_EDOK_API, CONS_EDOK_AUTH, CONS_EDOK_USER, CONS_EDOK_PWD, CONS_EDOK_CUSTOMER_ID, CONS_EDOK_COMPANY_ID) VALUES ('0009', 'Altra', '', '', '', '', '', '', '', '', '', '')");
+        db.ExecuteNonQuerySecco("INSERT INTO DITTA_RIFI (CODDIT, RENTRI_NUM_ISCR, RENTRI_PATH_PDF, RENTRI_PASSWORD, RENTRI_PATH_P12, RENTRI_DEMO, RENTRI_API_VER) VALUES ('0009', 'OP0000000001', '/tmp/', 'demo0001', '11111111111.P12', 'S', 'v1.0')");
+        string net48 = Path.Combine(Programma.Uscita, "net48");
+        File.Copy(Path.Combine(net48, "12345678901.P12"), Path.Combine(net48, "11111111111.P12"), true);
+
+        string risposta = Programma.Mono("RUL", "0009", Odbc);
+        Assert.StartsWith("ER|", risposta);
+        Assert.Contains("Autorizzazione negata. Verificare la validità del certificato RENTRI (401)", risposta);
+    }
+
+    [Fact]
+    public void DigestDiversoDalCorpoRifiutato()
+    {
+        var auth = new Autenticazione(Path.Combine(Programma.Radice, "stubs", "run", "cert", "10987654321.P12"), "demo0002", "10987654321", "rentrigov.demo.api");
+        string corpo = "{\"num_iscr_sito\":\"OP0000000002-TO0001\",\"attivita\":[\"Produzione\"]}";
+        HttpStatusCode Invia(string digest)
+        {
+            var req = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:8318/anagrafiche/v1.0/operatore/registri") { Content = new StringContent(corpo, Encoding.UTF8, "application/json") };
+            req.Headers.Add("Authorization", "Bearer " + auth.TokenJWTAutBearer());
+            req.Headers.Add("Digest", digest);
+            req.Headers.Add("Agid-JWT-Signature", auth.TokenIntegrity(corpo));
+            return new HttpClient().Send(req).StatusCode;
+        }
+        Assert.Equal(HttpStatusCode.Created, Invia(auth.TokenDigest(corpo)));
+        Assert.Equal(HttpStatusCode.BadRequest, Invia(auth.TokenDigest(corpo + " ")));
+    }
+}
