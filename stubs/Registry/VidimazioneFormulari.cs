@@ -140,35 +140,3 @@ static class VidimazioneFormulari
         }
     }
 }
-
-/// <summary>A one-page PDF with lines of text.</summary>
-static class Pdf
-{
-    public static byte[] Documento(IEnumerable<string> righe)
-    {
-        var testo = new StringBuilder("BT /F1 11 Tf 50 800 Td 14 TL\n");
-        foreach (string r in righe)
-            testo.Append('(').Append(r.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '\n");
-        testo.Append("ET");
-        string[] oggetti =
-        [
-            "<< /Type /Catalog /Pages 2 0 R >>",
-            "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-            "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
-            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-            $"<< /Length {Encoding.Latin1.GetByteCount(testo.ToString())} >>\nstream\n{testo}\nendstream"
-        ];
-        var pdf = new StringBuilder("%PDF-1.4\n");
-        var posizioni = new List<int>();
-        for (int i = 0; i < oggetti.Length; i++)
-        {
-            posizioni.Add(Encoding.Latin1.GetByteCount(pdf.ToString()));
-            pdf.Append($"{i + 1} 0 obj\n{oggetti[i]}\nendobj\n");
-        }
-        int xref = Encoding.Latin1.GetByteCount(pdf.ToString());
-        pdf.Append($"xref\n0 {oggetti.Length + 1}\n0000000000 65535 f \n");
-        foreach (int p in posizioni) pdf.Append(p.ToString("0000000000")).Append(" 00000 n \n");
-        pdf.Append($"trailer\n<< /Size {oggetti.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
-        return Encoding.Latin1.GetBytes(pdf.ToString());
-    }
-}
