@@ -72,6 +72,6 @@ cert 0001 12345678901 demo0001 rsa:2048
 cert 0002 10987654321 demo0002 "ec -pkeyopt ec_paramgen_curve:P-256"
 
 for p in $PROXY_PORT $REGISTRY_PORT; do
-  for i in $(seq 30); do (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null && break; sleep 1; done
+  for i in $(seq 31); do (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null && break; [ $i = 31 ] && { echo "stand-in on port $p did not start (see $run)"; exit 1; }; sleep 1; done
 done
 echo "stand-ins started"

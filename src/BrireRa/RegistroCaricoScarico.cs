@@ -57,7 +57,7 @@ namespace BrireRa
         {
             string esito = "";
 
-            string endpoint = rentri.EndPointRoot + "anagrafiche/v" + rentri.DittaRifi.RENTRI_API_VER + "/operatore/" + rentri.DittaRifi.RENTRI_NUM_ISCR + "/siti/" + numeroIscrizioneUnitàLocale + "/registri"; //endpoint per l'elenco dei registri
+            string endpoint = rentri.EndPointRoot + "anagrafiche/" + rentri.DittaRifi.RENTRI_API_VER + "/operatore/" + rentri.DittaRifi.RENTRI_NUM_ISCR + "/siti/" + numeroIscrizioneUnitàLocale + "/registri"; //endpoint per l'elenco dei registri
             esito = rentri.Interroga(endpoint, "GET", null);
 
             return esito;
@@ -74,7 +74,7 @@ namespace BrireRa
         private Registro RiceviRegistro(string identificativo)
         {
             string esito = string.Empty;
-            string endpoint = rentri.EndPointRoot + "anagrafiche/v" + rentri.DittaRifi.RENTRI_API_VER + "/operatore/registri/" + identificativo; //endpoint per recuperare gli estremi di un registro
+            string endpoint = rentri.EndPointRoot + "anagrafiche/" + rentri.DittaRifi.RENTRI_API_VER + "/operatore/registri/" + identificativo; //endpoint per recuperare gli estremi di un registro
             esito = rentri.Interroga(endpoint, "GET", null);
             // A null deserialization result is turned into an exception rather than a null
             // registro.
@@ -474,6 +474,7 @@ namespace BrireRa
                 ubicazioneProduttore.CITTA = movimentoDB.RIFP_R_CITTA;
                 ubicazioneProduttore.PROV = movimentoDB.RIFP_R_PR;
                 ubicazioneProduttore.RIFESTERO_U = movimentoDB.RIFESTERO_U;
+                ubicazioneProduttore.RIFISOEST_U = movimentoDB.RIFISOEST_U;
                 ubicazioneProduttore.ISTAT_PROV = movimentoDB.RIFP_R_IstatProv;
                 ubicazioneProduttore.ISTAT_COMU = movimentoDB.RIFP_R_IstatComu;
             }

@@ -1865,7 +1865,7 @@ namespace SolteTra
         }
 
         /// <summary>
-        /// With no registers, MAX returns NULL and the int cast throws. For series 1..4 the result
+        /// With no registers, MAX returns NULL and the next number is 1. For series 1..4 the result
         /// is 5.
         /// </summary>
         public int NumeroMassimoRegistroPiùUno(string ditta)
@@ -1875,7 +1875,8 @@ namespace SolteTra
             OdbcCommand comando = new OdbcCommand();
             comando.Connection = I_Connessione;
             comando.CommandText = "select max(RIF_REGSERIE) + 1 from " + Tabella("RIFI_REGISTRINUMER", ditta);
-            int risultato = (int)comando.ExecuteScalar();
+            object massimo = comando.ExecuteScalar();
+            int risultato = massimo is DBNull ? 1 : (int)massimo;
             I_Connessione.Close();
             return risultato;
         }

@@ -1,3 +1,6 @@
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -66,8 +69,9 @@ static class DatiRegistri
                     ? Risposte.Json(m.DeepClone()) : Risposte.Errore(404, "movimento non trovato");
         });
 
-        // Validation of a signed register XML: it must be well formed, signed, and carry the
-        // digest of the register's vidimation.
+        // Validation of a signed register XML: it must be well formed, signed by the caller (an
+        // enveloped ECDSA-SHA256 signature with the certificate in its KeyInfo), and carry the digest
+        // of the register's vidimation.
         app.MapPost("/dati-registri/{v}/operatore/{idreg}/valida", (HttpContext ctx, string idreg) =>
         {
             var (registro, errore) = Anagrafiche.Registro(db, ctx, idreg);
@@ -78,8 +82,16 @@ static class DatiRegistri
             {
                 var xml = new XmlDocument { PreserveWhitespace = true };
                 xml.LoadXml(Encoding.UTF8.GetString(Convert.FromBase64String(ctx.Corpo().Testo("file_content"))));
-                if (!xml.GetElementsByTagName("SignatureValue", "http://www.w3.org/2000/09/xmldsig#").Cast<XmlNode>().Any(n => n.InnerText.Trim() != ""))
-                    Errore("file_content", "firma del registro mancante");
+                var firma = xml.DocumentElement.ChildNodes.OfType<XmlElement>().LastOrDefault(e => e.LocalName == "Signature" && e.NamespaceURI == SignedXml.XmlDsigNamespaceUrl);
+                var cert = firma == null ? null : Certificato(firma);
+                if (cert == null) Errore("file_content", "firma del registro mancante");
+                else
+                {
+                    var signedXml = new SignedXml(xml);
+                    signedXml.LoadXml(firma);
+                    if (!Autenticazione.DelSoggetto(cert, ctx.Iss())) Errore("file_content", "registro firmato da un altro soggetto");
+                    else if (!signedXml.CheckSignature(cert, true)) Errore("file_content", "firma del registro non valida");
+                }
                 var digest = xml.GetElementsByTagName("DigestValue", "http://www.w3.org/2000/09/xmldsig#").Cast<XmlNode>().Select(n => n.InnerText);
                 if (!digest.Contains(registro.Testo("digest_vidimazione"))) Errore("file_content", "vidimazione del registro mancante o non valida");
             }
@@ -90,6 +102,13 @@ static class DatiRegistri
             string id = db.Transazione(validazione.Count == 0 ? new JsonObject { ["identificativo_registro"] = idreg, ["numero_registrazioni"] = new JsonArray() } : null, validazione);
             return Risposte.Json(new JsonObject { ["transazione_id"] = id }, 202);
         });
+    }
+
+    static X509Certificate2 Certificato(XmlElement firma)
+    {
+        var signedXml = new SignedXml();
+        signedXml.LoadXml(firma);
+        return signedXml.KeyInfo.OfType<KeyInfoX509Data>().SelectMany(d => d.Certificates.Cast<X509Certificate2>()).FirstOrDefault();
     }
 
     // The rules the stand-in checks on a movement; each broken rule is a field and a message.
@@ -117,5 +136,28 @@ static class DatiRegistri
                 : !Regex.IsMatch(citta?.Testo("nazione_id") ?? "", "^[A-Z]{2}$") || string.IsNullOrEmpty(citta.Testo("nome_citta")))
                 yield return ("produttore.indirizzo.citta", "comune o nazione del luogo di produzione non validi");
         }
+    }
+}
+
+/// <summary>ECDSA-SHA256 for XML signatures (http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256), to verify them.</summary>
+public class FirmaEcdsaSha256 : SignatureDescription
+{
+    public const string Uri = "http://www.w3.org/2001/04/xmldsig-more#ecdsa-sha256";
+
+    public FirmaEcdsaSha256()
+    {
+        KeyAlgorithm = typeof(ECDsa).AssemblyQualifiedName;
+        DigestAlgorithm = typeof(SHA256).AssemblyQualifiedName;
+    }
+
+    public override HashAlgorithm CreateDigest() => SHA256.Create();
+
+    public override AsymmetricSignatureDeformatter CreateDeformatter(AsymmetricAlgorithm key) => new Verifica((ECDsa)key);
+
+    class Verifica(ECDsa chiave) : AsymmetricSignatureDeformatter
+    {
+        public override void SetKey(AsymmetricAlgorithm key) => chiave = (ECDsa)key;
+        public override void SetHashAlgorithm(string strName) { }
+        public override bool VerifySignature(byte[] rgbHash, byte[] rgbSignature) => chiave.VerifyHash(rgbHash, rgbSignature);
     }
 }

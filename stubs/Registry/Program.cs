@@ -13,6 +13,7 @@ using System.Text.Json.Nodes;
 using Registry;
 
 var app = WebApplication.CreateBuilder(args).Build();
+System.Security.Cryptography.CryptoConfig.AddAlgorithm(typeof(FirmaEcdsaSha256), FirmaEcdsaSha256.Uri);
 var db = new Archivio(JsonNode.Parse(File.ReadAllText(app.Configuration["seed"])).AsObject());
 
 // Authentication: every request carries a bearer JWT signed with the certificate in its x5c header;
@@ -96,7 +97,7 @@ namespace Registry
                 var aud = corpo["aud"] is JsonArray a ? a.Select(x => x.GetValue<string>()) : [corpo.Testo("aud")];
                 if (!aud.Any(x => x == "rentrigov.demo.api" || x == "rentrigov.api")) return (null, "audience non valida");
                 string iss = corpo.Testo("iss") ?? "";
-                if (iss == "" || !PartitaIva(cert).Any(v => v == iss || v.EndsWith("-" + iss))) return (null, "issuer diverso dal soggetto del certificato");
+                if (!DelSoggetto(cert, iss)) return (null, "issuer diverso dal soggetto del certificato");
                 if (corpo["exp"] == null || DateTimeOffset.FromUnixTimeSeconds(corpo["exp"].GetValue<long>()) < DateTimeOffset.UtcNow) return (null, "token scaduto");
                 if (string.IsNullOrEmpty(corpo.Testo("jti"))) return (null, "jti mancante");
                 return (corpo, null);
@@ -107,11 +108,11 @@ namespace Registry
             }
         }
 
-        // The subject's serialNumber and common name, where the VAT number stands.
-        static IEnumerable<string> PartitaIva(X509Certificate2 cert) =>
-            cert.SubjectName.EnumerateRelativeDistinguishedNames()
+        // Whether the certificate's subject carries the VAT number, in its serialNumber or common name.
+        public static bool DelSoggetto(X509Certificate2 cert, string partitaIva) =>
+            partitaIva != "" && cert.SubjectName.EnumerateRelativeDistinguishedNames()
                 .Where(r => r.GetSingleElementType().Value is "2.5.4.5" or "2.5.4.3")
-                .Select(r => r.GetSingleElementValue());
+                .Select(r => r.GetSingleElementValue()).Any(v => v == partitaIva || v.EndsWith("-" + partitaIva));
 
         static byte[] Base64Url(string s)
         {

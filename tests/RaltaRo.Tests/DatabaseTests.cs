@@ -46,6 +46,10 @@ public class DatabaseTests
         var db = new Connessione(Odbc);
         db.ExecuteNonQuerySecco("INSERT INTO RIFI_REGISTRINUMER0002 (RIF_REGSERIE, RIF_REGDESC) VALUES (41, 'test')");
         Assert.Equal(42, db.NumeroMassimoRegistroPiùUno("0002"));
+
+        // A company with no register yet starts from 1.
+        db.ExecuteNonQuerySecco("CREATE TABLE IF NOT EXISTS RIFI_REGISTRINUMER0008 LIKE RIFI_REGISTRINUMER0001");
+        Assert.Equal(1, db.NumeroMassimoRegistroPiùUno("0008"));
     }
 
     [Fact]

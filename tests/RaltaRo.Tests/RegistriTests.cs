@@ -1,16 +1,139 @@
+using BrireRa;
+using SolteTra;
+
 namespace RaltaRo.Tests;
 
 /// <summary>The register jobs, through the program as a user starts it.</summary>
 public class RegistriTests
 {
     const string Odbc = DatabaseTests.Odbc;
-    static readonly string CartellaPdf = Path.Combine(Programma.Radice, "stubs", "run", "pdf", "0001");
+    static readonly string CartellaPdf = Path.Combine(Programma.Radice, "stubs", "run", "pdf");
+
+    static object Valore(string sql) => DatabaseTests.Scalare(sql);
+
+    static void Esegui(string sql) => Assert.Equal("OK", new Connessione(Odbc).ExecuteNonQuerySecco(sql));
+
+    // The register classes in-process on .NET, with the company's certificate where the program looks for it.
+    static RegistroCaricoScarico Registro(string ditta)
+    {
+        foreach (string p12 in Directory.GetFiles(Path.Combine(Programma.Radice, "stubs", "run", "cert"), "*.P12"))
+            File.Copy(p12, Path.Combine(AppContext.BaseDirectory, Path.GetFileName(p12)), true);
+        var registro = new RegistroCaricoScarico();
+        Assert.Equal("", registro.InizializzaDLL(ditta, Odbc));
+        return registro;
+    }
+
+    [Fact]
+    public void RsrSalvaIRegistriDelSito()
+    {
+        Assert.Equal("OK", Programma.Mono("RSR", "0001", Odbc, "OP0000000001-MI0002"));
+        Assert.Equal("Registro recupero Monza", Valore("select RIF_REGDESC from RIFI_REGISTRINUMER0001 where RE_IDREG = 'RDEMO000004'"));
+    }
+
+    [Fact]
+    public void RirApreIlRegistro()
+    {
+        Assert.Equal("OK", Programma.Mono("RIR", "0001", Odbc, "2"));
+        Assert.Matches("^R[0-9A-Z]{10}$", (string)Valore("select RE_IDREG from RIFI_REGISTRINUMER0001 where RIF_REGSERIE = 2"));
+        Assert.Equal("Attivo", Valore("select RE_STATO from RIFI_REGISTRINUMER0001 where RIF_REGSERIE = 2"));
+    }
+
+    [Fact]
+    public void RcrChiudeIlRegistro()
+    {
+        Assert.Equal("OK|registro chiuso con successo", Programma.Mono("RCR", "0001", Odbc, "3"));
+        Assert.Equal("Chiuso", Valore("select RE_STATO from RIFI_REGISTRINUMER0001 where RIF_REGSERIE = 3"));
+        Assert.Equal("S", Valore("select RE_CHIUSO from RIFI_REGISTRINUMER0001 where RIF_REGSERIE = 3"));
+    }
+
+    [Fact]
+    public void RxvScaricaLaVidimazione()
+    {
+        string risposta = Programma.Mono("RXV", "0001", Odbc, "1");
+        Assert.Equal("OK|" + Path.Combine(CartellaPdf, "0001", "Vidimazione_RDEMO000001.xml"), risposta);
+        Assert.Contains("<ds:DigestValue>", File.ReadAllText(risposta.Substring(3)));
+    }
+
+    [Fact]
+    public void RimPoiRgtRegistraIMovimenti()
+    {
+        string risposta = Programma.Mono("RIM", "0001", Odbc, "1", "2025", "1", "3");
+        Assert.StartsWith("OK|", risposta);
+        string transazione = risposta.Substring(3);
+        Esegui($"INSERT INTO RE_TRASNS (GUID, TIPO, ANNO, SERIE) VALUES ('{transazione}', 'MOV', 2025, 1)");
+
+        Assert.Equal("OK", Programma.Mono("RGT", "0001", Odbc, transazione, "utente", "GeSp"));
+        Assert.Equal(3L, Convert.ToInt64(Valore("select count(*) from RIF_MOVIM0001 where RIF_ANNO = 2025 and RIFSERIE = 1 and RE_INVIATO = 'S' and RE_MOVIMENTO like 'M%'")));
+        Assert.Equal(3L, Convert.ToInt64(Valore("select count(*) from RIF_LOGMOV0001 where RIF_ANNO = 2025")));
+
+        // The registry holds the movement of the site abroad with its country ("Recupera" of the tools window).
+        string movimento = (string)Valore("select RE_MOVIMENTO from RIF_MOVIM0001 where RIF_ANNO = 2025 and RIFSERIE = 1 and RIFNUMMOV = 3");
+        Assert.Contains("\"nazione_id\":\"FR\"", Registro("0001").VariazioniMovimento("RDEMO000001", movimento.Trim()));
+    }
+
+    [Fact]
+    public void TransazioneRifiutataAzzeraIMovimenti()
+    {
+        // A waste code the registry refuses; the ERP marks the sent movement with the transaction.
+        Esegui("INSERT INTO RIF_MOVIM0001 (RIF_ANNO, RIFSERIE, RIFNUMMOV, RE_PROGRES, RIFDATAMOV, DATA_CRE, RIFCAUREN, RIFCODCER, RIFDESCER, RIFSTATOFIS, RIFUNMIS, RIFQTAMOV, RIF_PERI, MOV_NOTE, RE_UMRES, RE_TIPO, RIF_CARICO, RIFPRODUT, P_DENO, P_COFI, P_INDI, P_ISTATPROV, P_ISTATCOM, RE_INVIATO) " +
+               "VALUES (2024, 1, 1, 1, '2024-05-01', '2024-05-01 08:00:00', 'NP', '1501', '', 1, 'K', 10, '', '', '', '', '', 1, 'Demo Rifiuti Srl', '12345678901', 'Via Roma 1', 15, 146, 'N')");
+        string transazione = Programma.Mono("RIM", "0001", Odbc, "1", "2024", "1", "1").Substring(3);
+        Esegui($"UPDATE RIF_MOVIM0001 SET RE_GUID = '{transazione}', RE_INVIATO = 'S' WHERE RIF_ANNO = 2024 AND RIFSERIE = 1 AND RIFNUMMOV = 1");
+        Esegui($"INSERT INTO RE_TRASNS (GUID, TIPO, ANNO, SERIE) VALUES ('{transazione}', 'MOV', 2024, 1)");
+
+        Assert.Equal("OK", Programma.Mono("RGT", "0001", Odbc, transazione, "utente", "GeSp"));
+        Assert.Equal(0L, Convert.ToInt64(Valore("select RE_PROGRES from RIF_MOVIM0001 where RIF_ANNO = 2024 and RIFNUMMOV = 1")));
+        Assert.Equal("N", Valore("select RE_INVIATO from RIF_MOVIM0001 where RIF_ANNO = 2024 and RIFNUMMOV = 1"));
+        Assert.Contains("codice EER non valido", (string)Valore($"select STATO from RE_TRASNS where GUID = '{transazione}'"));
+    }
+
+    [Fact]
+    public void MovimentoNonValidoFermaRim()
+    {
+        Esegui("INSERT INTO RIF_MOVIM0001 (RIF_ANNO, RIFSERIE, RIFNUMMOV, RE_PROGRES, RIFDATAMOV, DATA_CRE, RIFCAUREN, RIFCODCER, RIFDESCER, RIFSTATOFIS, RIFUNMIS, RIFQTAMOV, RIF_PERI, MOV_NOTE, RE_UMRES, RE_TIPO, RIF_CARICO, RIFPRODUT, P_DENO, P_COFI, P_INDI, P_ISTATPROV, P_ISTATCOM) " +
+               "VALUES (2023, 1, 7, 1, '2023-05-01', '2023-05-01 08:00:00', 'NP', '150101', '', 1, 'K', 0, '', '', '', '', '', 1, 'Demo Rifiuti Srl', '12345678901', 'Via Roma 1', 15, 146)");
+        string risposta = Programma.Mono("RIM", "0001", Odbc, "1", "2023", "1", "1");
+        Assert.StartsWith("ER|", risposta);
+        Assert.Contains("movimento 7 con quantità a 0", risposta);
+    }
+
+    [Fact]
+    public void RxmFirmaIlRegistroEVerificaLaFirma()
+    {
+        Assert.Equal("OK", Programma.Dotnet("RXM", "0002", Odbc, "1", "2025", "2025-12-31", "D", "N"));
+        string xml = (string)Valore("select NomeFile from RENTRI_RIF_DOC0002 where num_invio = 1");
+        Assert.Equal(2L, Convert.ToInt64(Valore("select count(*) from RIF_MOVIM0002 where RE_XML = 'S'")));
+
+        // The registry validates the signature against the company's certificate, and refuses it once the XML is altered.
+        var registro = Registro("0002");
+        string percorso = Path.Combine(CartellaPdf, "0002", xml.Trim());
+        Assert.Contains("\"errore\":false", Esito(registro, percorso));
+        string alterato = Path.Combine(CartellaPdf, "0002", "Registro_RDEMO000003_alterato.xml");
+        File.WriteAllText(alterato, File.ReadAllText(percorso).Replace("<mov:Valore>300</mov:Valore>", "<mov:Valore>3</mov:Valore>"));
+        Assert.Contains("firma del registro non valida", Esito(registro, alterato));
+    }
+
+    static string Esito(RegistroCaricoScarico registro, string file)
+    {
+        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + file))["transazione_id"].ToString();
+        return registro.EsitoTransazione(transazione);
+    }
+
+    [Fact]
+    public void RprEsportaIlCicloEneLegge()
+    {
+        string risposta = Programma.Dotnet("RPR", "0002", Odbc);
+        Assert.Contains("\"errore\":false", risposta);
+        Assert.Contains("\"identificativo_registro\":\"RDEMO000003\"", risposta);
+        Assert.NotNull(Valore("select digest_vidim from RENTRI_CICLI0002"));
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(CartellaPdf, "0002"), "jsonEsitoTransazione*.json"));
+    }
 
     [Fact]
     public void RgpScriveIlPdfDelRegistro()
     {
         string risposta = Programma.Mono("RGP", "0001", Odbc, "2025", "1", "1", "3");
-        Assert.StartsWith("OK|" + CartellaPdf, risposta);
+        Assert.StartsWith("OK|" + Path.Combine(CartellaPdf, "0001"), risposta);
         string pdf = File.ReadAllText(risposta.Substring(3));
         Assert.StartsWith("%PDF-", pdf);
         Assert.Contains("Movimento 2025/3", pdf);
