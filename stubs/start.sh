@@ -16,7 +16,10 @@ DB_PORT=${DB_PORT:-3316}
 PROXY_PORT=${PROXY_PORT:-3317}
 REGISTRY_PORT=${REGISTRY_PORT:-8318}
 bash "$here/stop.sh" > /dev/null 2>&1 || true
+rm -rf "$run/pdf"
 mkdir -p "$run/pdf/0001" "$run/pdf/0002" "$run/cert"
+# The scanned paper copy that the demo row of RENTRIFIR_GENERATI0001 names.
+printf '%%PDF-1.4\n%% FIR PQRST 000001 AB, copia cartacea\n%%%%EOF\n' > "$run/pdf/0001/scan_PQRST_000001.pdf"
 
 # MariaDB
 if [ ! -d "$run/db/mysql" ]; then

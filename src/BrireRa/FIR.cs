@@ -1940,9 +1940,8 @@ namespace BrireRa
                                             // Intermediario/commerciante
                                             DataTable dtInte = new DataTable();
                                             // Movement intermediary columns are RIFINTERM,
-                                            // RIFINTERM1, RIFINTERM2 and RIFINTERM3. The suffix
-                                            // here is ic itself, unlike the ic+1 used in the
-                                            // service-call branch.
+                                            // RIFINTERM2, RIFINTERM3 and RIFINTERM4: the suffix is
+                                            // ic+1, as in the service-call branch.
                                             for (int ic = 0; ic < 4; ic++)
                                             {
                                                 string Inter = "";
@@ -1950,7 +1949,7 @@ namespace BrireRa
                                                 dtInte = new DataTable();
                                                 if (ic > 0)
                                                 {
-                                                    Inter = ic.ToString();
+                                                    Inter = (ic + 1).ToString();
                                                 }
 
                                                 int Intm;

@@ -141,6 +141,8 @@ namespace Registry
                     Registri[r.Testo("identificativo")] = r.DeepClone().AsObject();
             foreach (var b in seme["blocchi"].AsArray())
                 Blocchi[b.Testo("codice_blocco")] = b.DeepClone().AsObject();
+            foreach (var f in seme["formulari_vidimati"]?.AsArray() ?? [])
+                FirVidimati[f.Testo("numero_fir")] = f.DeepClone().AsObject();
         }
 
         public JsonObject Operatore(string numIscr) => Seme["operatori"].AsArray().FirstOrDefault(o => o.Testo("num_iscr") == numIscr)?.AsObject();
