@@ -6,7 +6,8 @@
 #  - Registry (stubs/Registry), the waste registry's REST API on 127.0.0.1:$REGISTRY_PORT, with the seed
 #    data of stubs/Registry/seed.json (the address is the program's RentriEndPoint setting);
 #  - the ODBC data source GECOEVOLUTION (user sa) in /etc/odbc.ini;
-#  - the demo certificates (0001 RSA, 0002 EC P-256), placed in the program's output folders.
+#  - the demo certificates (0001 RSA, 0002 EC P-256) and the remote-signing credentials' certificates,
+#    placed in the program's output folders.
 # Each run starts from a fresh database. Stop everything with stubs/stop.sh.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
@@ -36,7 +37,7 @@ sql -e "DROP DATABASE IF EXISTS gecoevolution; CREATE DATABASE gecoevolution;
 {
   cat "$root/db/schema.sql"
   for d in 0001 0002; do sed "s/{DITTA}/$d/g" "$root/db/ditta.sql"; done
-  sed "s|{PDF}|$run/pdf/|g" "$root/db/demo.sql"
+  sed -e "s|{PDF}|$run/pdf/|g" -e "s|{EDOK}|http://127.0.0.1:$REGISTRY_PORT/edok|g" "$root/db/demo.sql"
   echo "CREATE FUNCTION int32(x BIGINT) RETURNS INT DETERMINISTIC RETURN x;"
 } | sql gecoevolution
 bits=$(sql -N -e "SELECT GROUP_CONCAT(DISTINCT COLUMN_NAME) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA='gecoevolution' AND DATA_TYPE='bit'")
@@ -46,18 +47,16 @@ dotnet build -c Release -v q -nologo "$here/SqlProxy/SqlProxy.csproj" > "$run/bu
 dotnet "$here/SqlProxy/bin/Release/net10.0/SqlProxy.dll" $PROXY_PORT 127.0.0.1 $DB_PORT "$bits" > "$run/proxy.log" 2>&1 &
 echo $! > "$run/proxy.pid"
 
-# Registry stand-in
-dotnet build -c Release -v q -nologo "$here/Registry/Registry.csproj" >> "$run/build.log"
-dotnet "$here/Registry/bin/Release/net10.0/Registry.dll" --seed "$here/Registry/seed.json" --urls "http://127.0.0.1:$REGISTRY_PORT" --Logging:LogLevel:Default=Warning > "$run/registry.log" 2>&1 &
-echo $! > "$run/registry.pid"
-
 # ODBC data source
 driver=$(grep -q '^\[MariaDB Unicode\]' /etc/odbcinst.ini 2>/dev/null && echo "MariaDB Unicode" || echo "$(find /usr/lib -name libmaodbc.so | head -1)")
 touch /etc/odbc.ini
 sed -i '/^\[GECOEVOLUTION\]/,/^$/d' /etc/odbc.ini
 printf '[GECOEVOLUTION]\nDriver = %s\nServer = 127.0.0.1\nPort = %s\nDatabase = gecoevolution\nNO_SSPS = 1\n\n' "$driver" $PROXY_PORT >> /etc/odbc.ini
 
-# Demo certificates: <VAT number>.P12 (password in DITTA_RIFI.RENTRI_PASSWORD) and .CER
+# Demo certificates: <VAT number>.P12 (password in DITTA_RIFI.RENTRI_PASSWORD) and, beside it,
+# <VAT number>.CER, the certificate of the company's remote-signing credential, whose EC key the
+# registry stand-in holds (0002 signs with the key of its P12; 0001's P12 has an RSA key, so its
+# credential has an EC key of its own).
 cert() { # company VAT password key-options
   local f="$run/cert/$2"
   if [ ! -f "$f.P12" ]; then
@@ -65,7 +64,13 @@ cert() { # company VAT password key-options
       -subj "/C=IT/O=Demo $1/serialNumber=$2/CN=$2" > /dev/null 2>&1
     openssl pkcs12 -export -inkey "$f.key" -in "$f.pem" -out "$f.P12" -passout "pass:$3" \
       -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1
-    openssl x509 -in "$f.pem" -outform DER -out "$f.CER"
+    if [ "$4" = "${4#ec}" ]; then
+      openssl req -x509 -newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -days 3650 -keyout "${f}_firma.key" -out "${f}_firma.pem" \
+        -subj "/C=IT/O=Demo $1/serialNumber=$2/CN=$2" > /dev/null 2>&1
+      openssl x509 -in "${f}_firma.pem" -outform DER -out "$f.CER"
+    else
+      openssl x509 -in "$f.pem" -outform DER -out "$f.CER"
+    fi
   fi
   for out in "$root/src/bin/Release/net48" "$root/src/bin/Release/net10.0"; do
     mkdir -p "$out"; cp "$f.P12" "$f.CER" "$out/"
@@ -73,6 +78,11 @@ cert() { # company VAT password key-options
 }
 cert 0001 12345678901 demo0001 rsa:2048
 cert 0002 10987654321 demo0002 "ec -pkeyopt ec_paramgen_curve:P-256"
+
+# Registry stand-in
+dotnet build -c Release -v q -nologo "$here/Registry/Registry.csproj" >> "$run/build.log"
+dotnet "$here/Registry/bin/Release/net10.0/Registry.dll" --seed "$here/Registry/seed.json" --urls "http://127.0.0.1:$REGISTRY_PORT" --Logging:LogLevel:Default=Warning > "$run/registry.log" 2>&1 &
+echo $! > "$run/registry.pid"
 
 for p in $PROXY_PORT $REGISTRY_PORT; do
   for i in $(seq 31); do (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null && break; [ $i = 31 ] && { echo "stand-in on port $p did not start (see $run)"; exit 1; }; sleep 1; done

@@ -549,6 +549,7 @@ namespace BrireRa
                     // RENTRI_PATH_PDF has to end with a separator, otherwise the name is glued
                     // onto the folder name.
                     System.IO.File.WriteAllBytes(rentri.DittaRifi.RENTRI_PATH_PDF + XFIRResponse.nome_file, base64DecodedBytes);
+                    StatusRitorno = "OK|" + StatusRitorno;
                 }
                 else
                 {
@@ -717,12 +718,12 @@ namespace BrireRa
                                         CARentriAuthorizeResponse CARentriAuthorizeStatusResponseObj = JsonConvert.DeserializeObject<CARentriAuthorizeResponse>(Risposta);
                                         if(CARentriAuthorizeStatusResponseObj != null)
                                         {
-                                            // The SAD read here only ends the wait. The signing
-                                            // call below uses the SAD from the first authorisation
-                                            // response.
+                                            // The SAD granted here ends the wait, and the signing
+                                            // call below uses it.
                                             if(CARentriAuthorizeStatusResponseObj.sad != "")
                                             {
                                                 Funzioni.ScriviLog("Autorizzazione concessa", "S");
+                                                CARentriAuthorizeResponseObj.sad = CARentriAuthorizeStatusResponseObj.sad;
                                             
                                                 bEnd = true;
                                             }

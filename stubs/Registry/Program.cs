@@ -1,5 +1,6 @@
 // Stand-in for the national waste registry's REST API (anagrafiche, dati-registri,
-// vidimazione-formulari, formulari, codifiche, ca-rentri) on 127.0.0.1, for this machine, which
+// vidimazione-formulari, formulari, codifiche, ca-rentri), and for the document-preservation
+// service (edok), on 127.0.0.1, for this machine, which
 // cannot reach the real service. It checks what the real service checks of this client (the bearer
 // JWT and, with a body, Digest and Agid-JWT-Signature), stores what is posted and returns it, mints
 // the ids the client uses and finishes each transaction when it is posted, so its result is ready
@@ -25,7 +26,8 @@ app.Use(async (ctx, next) =>
     await ctx.Request.Body.CopyToAsync(ms);
     ctx.Request.Body.Position = 0;
     byte[] corpo = ms.ToArray();
-    var (stato, errore, iss) = Autenticazione.Verifica(ctx.Request, corpo);
+    // The preservation service has its own token, taken with the account's user and password.
+    var (stato, errore, iss) = ctx.Request.Path.StartsWithSegments("/edok") ? (0, null, null) : Autenticazione.Verifica(ctx.Request, corpo);
     if (stato != 0)
     {
         await Risposte.Errore(stato, errore).ExecuteAsync(ctx);
@@ -39,6 +41,8 @@ app.Use(async (ctx, next) =>
 Anagrafiche.Mappa(app, db);
 DatiRegistri.Mappa(app, db);
 VidimazioneFormulari.Mappa(app, db);
+Formulari.Mappa(app, db);
+CaRentri.Mappa(app, db, Path.GetDirectoryName(Path.GetFullPath(app.Configuration["seed"])));
 
 app.Run();
 
@@ -131,6 +135,9 @@ namespace Registry
         public readonly Dictionary<string, JsonObject> Blocchi = [];
         public readonly Dictionary<string, JsonObject> FirVidimati = [];
         public readonly Dictionary<string, JsonObject> CopieCartacee = [];
+        public readonly Dictionary<string, JsonObject> Formulari = [];
+        public readonly Dictionary<string, JsonObject> Firme = [];
+        public readonly Dictionary<string, JsonObject> Trasmissioni = [];
         public readonly object Blocco = new();
 
         public Archivio(JsonObject seme)
@@ -165,7 +172,7 @@ namespace Registry
                 ["tempo_elaborazione"] = "00:00:00.010",
                 ["validazione"] = validazione ?? [],
             };
-            if (esito != null) t["esito"] = esito;
+            if (esito != null) t["esito"] = esito.DeepClone();
             lock (Blocco) Transazioni[id] = t;
             return id;
         }

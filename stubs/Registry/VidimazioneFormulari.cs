@@ -26,33 +26,7 @@ static class VidimazioneFormulari
             var (b, errore) = Blocco(db, ctx, blocco);
             if (errore != null) return errore;
             if ((bool)b["disattivo"]) return Risposte.Errore(400, "blocco disattivato");
-            JsonObject fir;
-            lock (db.Blocco)
-            {
-                int progressivo = (int)b["numero_fir_vidimati"] + 1;
-                b["numero_fir_vidimati"] = progressivo;
-                b["data_ultimo_utilizzo"] = Risposte.Ora();
-                string numero = blocco + " " + progressivo.ToString("000000") + " " + Controllo(blocco, progressivo);
-                fir = new JsonObject
-                {
-                    ["progressivo"] = progressivo,
-                    ["numero_fir"] = numero,
-                    ["qr_code_bytes"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(numero)),
-                    ["check_sum"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(numero))),
-                    ["data_richiesta"] = Risposte.Ora(),
-                    ["denominazione_soggetto"] = b.Testo("denominazione_soggetto"),
-                    ["codice_fiscale_soggetto"] = b.Testo("identificativo_soggetto"),
-                    ["num_iscr_sito"] = b.Testo("num_iscr_sito"),
-                    ["codice_blocco"] = blocco,
-                    ["cciaa_nome"] = b.Testo("cciaa_nome"),
-                    ["utente_richiesta"] = b.Testo("codice_fiscale_utente"),
-                    ["origine"] = "API",
-                    ["is_annullato"] = false,
-                    ["data_annullamento"] = "0001-01-01T00:00:00"
-                };
-                db.FirVidimati[numero] = fir;
-            }
-            return Risposte.Json(new JsonObject { ["transazione_id"] = db.Transazione(fir.DeepClone().AsObject()) }, 202);
+            return Risposte.Json(new JsonObject { ["transazione_id"] = db.Transazione(NuovoNumero(db, b)) }, 202);
         });
 
         app.MapGet("/vidimazione-formulari/{v}/{id}/result", (string id) =>
@@ -111,6 +85,38 @@ static class VidimazioneFormulari
             lock (db.Blocco) db.CopieCartacee[fir.Testo("numero_fir")] = copia;
             return Risposte.Json(new JsonObject { ["transazione_id"] = db.Transazione(new JsonObject { ["numero_fir"] = fir.Testo("numero_fir") }) }, 202);
         });
+    }
+
+    // The block's next FIR number, vidimated.
+    public static JsonObject NuovoNumero(Archivio db, JsonObject b)
+    {
+        string blocco = b.Testo("codice_blocco");
+        lock (db.Blocco)
+        {
+            int progressivo = (int)b["numero_fir_vidimati"] + 1;
+            b["numero_fir_vidimati"] = progressivo;
+            b["data_ultimo_utilizzo"] = Risposte.Ora();
+            string numero = blocco + " " + progressivo.ToString("000000") + " " + Controllo(blocco, progressivo);
+            var fir = new JsonObject
+            {
+                ["progressivo"] = progressivo,
+                ["numero_fir"] = numero,
+                ["qr_code_bytes"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(numero)),
+                ["check_sum"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(numero))),
+                ["data_richiesta"] = Risposte.Ora(),
+                ["denominazione_soggetto"] = b.Testo("denominazione_soggetto"),
+                ["codice_fiscale_soggetto"] = b.Testo("identificativo_soggetto"),
+                ["num_iscr_sito"] = b.Testo("num_iscr_sito"),
+                ["codice_blocco"] = blocco,
+                ["cciaa_nome"] = b.Testo("cciaa_nome"),
+                ["utente_richiesta"] = b.Testo("codice_fiscale_utente"),
+                ["origine"] = "API",
+                ["is_annullato"] = false,
+                ["data_annullamento"] = "0001-01-01T00:00:00"
+            };
+            db.FirVidimati[numero] = fir;
+            return fir.DeepClone().AsObject();
+        }
     }
 
     // Two check letters of a FIR number.
