@@ -51,7 +51,7 @@ echo $! > "$run/proxy.pid"
 driver=$(grep -q '^\[MariaDB Unicode\]' /etc/odbcinst.ini 2>/dev/null && echo "MariaDB Unicode" || echo "$(find /usr/lib -name libmaodbc.so | head -1)")
 touch /etc/odbc.ini
 sed -i '/^\[GECOEVOLUTION\]/,/^$/d' /etc/odbc.ini
-printf '[GECOEVOLUTION]\nDriver = %s\nServer = 127.0.0.1\nPort = %s\nDatabase = gecoevolution\nNO_SSPS = 1\n\n' "$driver" $PROXY_PORT >> /etc/odbc.ini
+printf '[GECOEVOLUTION]\nDriver = %s\nServer = 127.0.0.1\nPort = %s\nDatabase = gecoevolution\n\n' "$driver" $PROXY_PORT >> /etc/odbc.ini
 
 # Demo certificates: <VAT number>.P12 (password in DITTA_RIFI.RENTRI_PASSWORD) and, beside it,
 # <VAT number>.CER, the certificate of the company's remote-signing credential, whose EC key the
