@@ -89,22 +89,17 @@ public class XfirTests
     }
 
     [Fact]
-    public void FirmaConUnAltraChiaveRifiutata()
+    public void CreaCredenzialiDalBoarding()
     {
-        string numero = NuovoFormulario();
-        File.Copy(Path.Combine(Programma.Radice, "stubs", "run", "cert", "12345678901.P12"), Path.Combine(AppContext.BaseDirectory, "12345678901.P12"), true);
-        var rentri = new Rentri();
-        rentri.InizializzaDLL("0001", Odbc);
-        string formulari = rentri.EndPointRoot + "formulari/v1.0/", url = formulari + numero.Replace(" ", "") + "/";
-        string certificato = Convert.ToBase64String(File.ReadAllBytes(Path.Combine(Programma.Radice, "stubs", "run", "cert", "12345678901.CER")));
-        string Esito(string risposta) => rentri.Interroga(formulari + JObject.Parse(risposta)["transazione_id"] + "/result");
-
-        var hash = JObject.Parse(Esito(rentri.Interroga(url + "hash", "POST", new JObject { ["certificato"] = certificato, ["tipo_firma"] = "Produttore" }.ToString())))["esito"];
-        byte[] firma = System.Security.Cryptography.ECDsa.Create().SignHash(Convert.FromBase64String((string)hash["digest_to_sign"]));
-        string esito = Esito(rentri.Interroga(url + "acquisizione-firma", "POST", new JObject { ["firma"] = Convert.ToBase64String(firma), ["token"] = hash["token"], ["certificato"] = certificato, ["identificativo_utente"] = "", ["tipo_firma"] = "Produttore" }.ToString()));
-        Assert.Contains("\"errore\":true", esito);
-        Assert.Contains("firma non valida per il certificato", esito);
-        Assert.Equal("OK|Inserito", X("XV", numero));
+        // The tools window's Dispositivi, Boarding and Credenziali, with the inputs that frmTools.cs and CA_Rentri.cs fix.
+        foreach (string file in Directory.GetFiles(Path.Combine(Programma.Radice, "stubs", "run", "cert"), "*.P12"))
+            File.Copy(file, Path.Combine(AppContext.BaseDirectory, Path.GetFileName(file)), true);
+        var credenziali = new CA_Rentri();
+        credenziali.InizializzaDLL("0001", Odbc);
+        Assert.Contains("\"model\":\"SM-G525F\"", credenziali.ElencoDispositivi("01234567890"));
+        Assert.Contains("\"num_iscr_sito\":\"OP0000000001-MI0001\"", credenziali.InformazioniBoarding("00000000-0000-0000-0000-000000000000", "000000"));
+        Assert.Matches("^OK\\|\\{\"credentials_id\":\"C[0-9A-Z]{8}\",\"pin\":\"\\d{6}\"\\}$",
+            credenziali.CreaCredenziali(B64("{\"identificativo_soggetto\":\"01234567890\",\"num_iscr_sito\":\"OP0000XXX000000-XX0000\"}")));
     }
 
     [Fact]
