@@ -1,3 +1,4 @@
+// Part of the registry's stand-in (see Program.cs): the ca-rentri paths and the document-preservation service.
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;

@@ -1,3 +1,4 @@
+// Part of the registry's stand-in (see Program.cs): the formulari and codifiche paths.
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;

@@ -1,3 +1,4 @@
+// Part of the registry's stand-in (see Program.cs): the vidimazione-formulari paths.
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;

@@ -15,5 +15,6 @@ public class AvvioTests
     public void CodiceSconosciutoRispondeVuoto()
     {
         Assert.Equal("", Programma.Mono("Q", "0001", "DSN=nessuno"));
+        Assert.Equal(0, Programma.CodiceUscita);
     }
 }

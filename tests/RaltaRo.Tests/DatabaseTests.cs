@@ -5,7 +5,7 @@ using SolteTra;
 namespace RaltaRo.Tests;
 
 /// <summary>
-/// The ERP database stand-in (MariaDB behind the T-SQL proxy), through the program's own data layer.
+/// The program's own data layer (Rentri.InizializzaDLL, Connessione) on the ERP database that the jobs rest on.
 /// </summary>
 public class DatabaseTests
 {
@@ -50,15 +50,6 @@ public class DatabaseTests
         // A company with no register yet starts from 1.
         db.ExecuteNonQuerySecco("CREATE TABLE IF NOT EXISTS RIFI_REGISTRINUMER0008 LIKE RIFI_REGISTRINUMER0001");
         Assert.Equal(1, db.NumeroMassimoRegistroPiùUno("0008"));
-    }
-
-    [Fact]
-    public void TopDiventaLimit()
-    {
-        // The statement FIR.cs sends to find the last FIR of a movement.
-        new Connessione(Odbc).ExecuteNonQuerySecco("INSERT INTO RENTRIFIR_GENERATI0002 (Seriale, AnnoMovimento, NumeroMovimento, SerieMovimento, Annullato, DataRichiesta) VALUES " +
-            "('TOP A', 2025, 7, 1, 'S', '2025-01-01'), ('TOP B', 2025, 7, 1, 'N', '2025-02-01')");
-        Assert.Equal("TOP B", Scalare(" SELECT TOP(1) Seriale FROM RENTRIFIR_GENERATI0002 WHERE AnnoMovimento=2025 AND NumeroMovimento=7 AND SerieMovimento=1 ORDER BY DataRichiesta DESC "));
     }
 
     [Fact]

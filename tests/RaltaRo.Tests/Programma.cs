@@ -18,6 +18,9 @@ public static class Programma
         return cartella;
     }
 
+    /// <summary>The exit status of the last request.</summary>
+    public static int CodiceUscita { get; private set; }
+
     /// <summary>Console request under Mono (net48).</summary>
     public static string Mono(params string[] args) =>
         Avvia("mono", [Path.Combine(Uscita, "net48", "RaltaRo.exe"), .. args]);
@@ -34,6 +37,7 @@ public static class Programma
         using var p = Process.Start(info);
         string uscita = p.StandardOutput.ReadToEndAsync().Result;
         if (!p.WaitForExit(180_000)) { p.Kill(true); throw new TimeoutException(string.Join(" ", args)); }
+        CodiceUscita = p.ExitCode;
         return uscita;
     }
 }

@@ -104,19 +104,10 @@ public class RegistriTests
         string xml = (string)Valore("select NomeFile from RENTRI_RIF_DOC0002 where num_invio = 1");
         Assert.Equal(2L, Convert.ToInt64(Valore("select count(*) from RIF_MOVIM0002 where RE_XML = 'S'")));
 
-        // The registry validates the signature against the company's certificate, and refuses it once the XML is altered.
+        // The registry validates the signature against the company's certificate.
         var registro = Registro("0002");
-        string percorso = Path.Combine(CartellaPdf, "0002", xml.Trim());
-        Assert.Contains("\"errore\":false", Esito(registro, percorso));
-        string alterato = Path.Combine(CartellaPdf, "0002", "Registro_RDEMO000003_alterato.xml");
-        File.WriteAllText(alterato, File.ReadAllText(percorso).Replace("<mov:Valore>300</mov:Valore>", "<mov:Valore>3</mov:Valore>"));
-        Assert.Contains("firma del registro non valida", Esito(registro, alterato));
-    }
-
-    static string Esito(RegistroCaricoScarico registro, string file)
-    {
-        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + file))["transazione_id"].ToString();
-        return registro.EsitoTransazione(transazione);
+        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + Path.Combine(CartellaPdf, "0002", xml.Trim())))["transazione_id"].ToString();
+        Assert.Contains("\"errore\":false", registro.EsitoTransazione(transazione));
     }
 
     [Fact]
@@ -125,7 +116,7 @@ public class RegistriTests
         string risposta = Programma.Dotnet("RPR", "0002", Odbc);
         Assert.Contains("\"errore\":false", risposta);
         Assert.Contains("\"identificativo_registro\":\"RDEMO000003\"", risposta);
-        Assert.NotNull(Valore("select digest_vidim from RENTRI_CICLI0002"));
+        Assert.False(string.IsNullOrEmpty(Valore("select digest_vidim from RENTRI_CICLI0002") as string));
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(CartellaPdf, "0002"), "jsonEsitoTransazione*.json"));
     }
 

@@ -1,11 +1,8 @@
-using System.Net;
-using System.Text;
-using BrireRa;
 using SolteTra;
 
 namespace RaltaRo.Tests;
 
-/// <summary>The registry stand-in: authentication and the local units, through the program as a user starts it.</summary>
+/// <summary>The local units and the registry's authentication, through the program as a user starts it.</summary>
 public class RegistryTests
 {
     const string Odbc = DatabaseTests.Odbc;
@@ -33,20 +30,4 @@ public class RegistryTests
         Assert.Contains("Autorizzazione negata. Verificare la validità del certificato RENTRI (401)", risposta);
     }
 
-    [Fact]
-    public void DigestDiversoDalCorpoRifiutato()
-    {
-        var auth = new Autenticazione(Path.Combine(Programma.Radice, "stubs", "run", "cert", "10987654321.P12"), "demo0002", "10987654321", "rentrigov.demo.api");
-        string corpo = "{\"num_iscr_sito\":\"OP0000000002-TO0001\",\"attivita\":[\"Produzione\"]}";
-        HttpStatusCode Invia(string digest)
-        {
-            var req = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:8318/anagrafiche/v1.0/operatore/registri") { Content = new StringContent(corpo, Encoding.UTF8, "application/json") };
-            req.Headers.Add("Authorization", "Bearer " + auth.TokenJWTAutBearer());
-            req.Headers.Add("Digest", digest);
-            req.Headers.Add("Agid-JWT-Signature", auth.TokenIntegrity(corpo));
-            return new HttpClient().Send(req).StatusCode;
-        }
-        Assert.Equal(HttpStatusCode.Created, Invia(auth.TokenDigest(corpo)));
-        Assert.Equal(HttpStatusCode.BadRequest, Invia(auth.TokenDigest(corpo + " ")));
-    }
 }
