@@ -18,6 +18,13 @@ public static class Programma
         return cartella;
     }
 
+    /// <summary>The companies' certificates where the program's classes, called in-process, look for them.</summary>
+    public static void CertificatiInCartella()
+    {
+        foreach (string p12 in Directory.GetFiles(Path.Combine(Radice, "stubs", "run", "cert"), "*.P12"))
+            File.Copy(p12, Path.Combine(AppContext.BaseDirectory, Path.GetFileName(p12)), true);
+    }
+
     /// <summary>The exit status of the last request.</summary>
     public static int CodiceUscita { get; private set; }
 

@@ -16,8 +16,7 @@ public class RegistriTests
     // The register classes in-process on .NET, with the company's certificate where the program looks for it.
     static RegistroCaricoScarico Registro(string ditta)
     {
-        foreach (string p12 in Directory.GetFiles(Path.Combine(Programma.Radice, "stubs", "run", "cert"), "*.P12"))
-            File.Copy(p12, Path.Combine(AppContext.BaseDirectory, Path.GetFileName(p12)), true);
+        Programma.CertificatiInCartella();
         var registro = new RegistroCaricoScarico();
         Assert.Equal("", registro.InizializzaDLL(ditta, Odbc));
         return registro;

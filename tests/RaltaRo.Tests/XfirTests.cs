@@ -92,8 +92,7 @@ public class XfirTests
     public void CreaCredenzialiDalBoarding()
     {
         // The tools window's Dispositivi, Boarding and Credenziali, with the inputs that frmTools.cs and CA_Rentri.cs fix.
-        foreach (string file in Directory.GetFiles(Path.Combine(Programma.Radice, "stubs", "run", "cert"), "*.P12"))
-            File.Copy(file, Path.Combine(AppContext.BaseDirectory, Path.GetFileName(file)), true);
+        Programma.CertificatiInCartella();
         var credenziali = new CA_Rentri();
         credenziali.InizializzaDLL("0001", Odbc);
         Assert.Contains("\"model\":\"SM-G525F\"", credenziali.ElencoDispositivi("01234567890"));
