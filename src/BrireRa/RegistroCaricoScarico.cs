@@ -244,9 +244,9 @@ namespace BrireRa
             }
             catch (Exception ex)
             {
-                // Only the inner exception message is reported; an exception without one yields
-                // just "ER|".
-                esito = "ER|" + ex.InnerException?.Message;
+                // The inner exception message is reported when there is one, otherwise the
+                // exception's own.
+                esito = "ER|" + (ex.InnerException?.Message ?? ex.Message);
             }
 
             return esito;
@@ -288,7 +288,7 @@ namespace BrireRa
             }
             catch (Exception ex)
             {
-                esito = "ER|" + ex.InnerException?.Message;
+                esito = "ER|" + (ex.InnerException?.Message ?? ex.Message);
             }
 
             return esito;
@@ -333,11 +333,11 @@ namespace BrireRa
                 }
                 catch (Exception ex)
                 {
-                    esito = "ER|" + ex.Message + ex.InnerException?.Message;
+                    return "ER|" + ex.Message + ex.InnerException?.Message;
                 }
 
-                // A deserialization exception above leaves the initial empty instance in risposta,
-                // so this null check only catches a JSON literal null.
+                // A deserialization exception returns above, so this null check only catches a
+                // JSON literal null.
                 if (risposta == null) return "ER|deserializzazione risposta server fallita";
 
                 //conversione dalla stringa restituita in un flusso di byte
@@ -388,13 +388,13 @@ namespace BrireRa
 
             // Payloads over 1000 items are split recursively: the first 1000 are posted by a
             // nested call and the rest is kept, so 2500 movements become posts of 1000, 1000 and
-            // then 500 in this call. Only the transaction id of the last post is returned; the ids
-            // of the earlier blocks are discarded.
+            // then 500 in this call. The transaction ids of all posts are returned in order,
+            // separated by "|", so each block can be tracked.
+            string transazioniPrecedenti = "";
             while (movimenti.Count > 1000)
             {
-                // The nested call's result is ignored, so a failed early block does not stop later
-                // blocks from being sent.
-                InvioMovimenti(identificativoRegistro, movimenti.GetRange(0, 1000)); //invia blocchi di 1000 elementi
+                // A failed block throws, which stops the later blocks from being sent.
+                transazioniPrecedenti += InvioMovimenti(identificativoRegistro, movimenti.GetRange(0, 1000)).Substring(3) + "|"; //invia blocchi di 1000 elementi
                 movimenti = movimenti.GetRange(1000, movimenti.Count - 1000); //elimina gli elementi inviati
             }
 
@@ -416,7 +416,7 @@ namespace BrireRa
             TransazioneRispostaServerInvioMovimenti? risposta = JsonConvert.DeserializeObject<TransazioneRispostaServerInvioMovimenti>(esito);
             if (risposta != null) esito = risposta.transazione_id;
 
-            return "OK|" + esito;
+            return "OK|" + transazioniPrecedenti + esito;
         }
 
         /// <summary>
@@ -730,7 +730,7 @@ namespace BrireRa
         /// <param name="anno">L'anno di carico o scarico dei movimenti, usato per l'interrogazione del database gesp.</param>
         /// <param name="progressivoDa">Il numero progressivo su gesp del movimento da cui partire.</param>
         /// <param name="progressivoA">Il numero progressivo su gesp dell'ultimo movimento di cui effettuare l'invio.</param>
-        /// <returns>Una stringa contenente ER|MESSAGGIO in caso di fallimento, OK|GUID in caso di successo.</returns>
+        /// <returns>Una stringa contenente ER|MESSAGGIO in caso di fallimento, OK|GUID in caso di successo (OK|GUID|GUID... con più di 1000 movimenti, uno per blocco).</returns>
         public string InvioMovimentiDB(int codiceRegistro, int anno, int progressivoDa, int progressivoFinoA = int.MaxValue)
         {
             string esito = string.Empty;
@@ -782,7 +782,7 @@ namespace BrireRa
             if (string.IsNullOrEmpty(guidTransazione)) return "ER|stringa identificativo vuota";
             // A value that already carries an error marker is passed back unchanged instead of
             // being queried.
-            if (guidTransazione.Contains("ERR|")) return guidTransazione;
+            if (guidTransazione.Contains("ERR|") || guidTransazione.StartsWith("ER|")) return guidTransazione;
 
             string esito = "";
 
@@ -795,12 +795,13 @@ namespace BrireRa
             catch(Exception e)
             {
                 // A 400 validation error here means the transaction is not processed yet and is
-                // reported as such; any other exception is swallowed and an empty string is
-                // returned.
-                if (e.Message.StartsWith("Errori di validazione sul modello dati (400)"))
+                // reported as such; any other error is returned as "ER|" and its message.
+                string messaggio = e.InnerException?.Message ?? e.Message;
+                if (messaggio.StartsWith("Errori di validazione sul modello dati (400)"))
                 {
                     throw new Exception("Richiesta non ancora elaborata (400)");
                 }
+                return "ER|" + messaggio;
             }
 
             if (creaFileJSON)
@@ -838,7 +839,9 @@ namespace BrireRa
             EsitoRispostaServer esitoObj;
             try
             {
-                esitoObj = OttieniEsito(EsitoTransazione(guidTransazione));
+                string esitoTransazione = EsitoTransazione(guidTransazione);
+                if (esitoTransazione.StartsWith("ER")) return esitoTransazione;
+                esitoObj = OttieniEsito(esitoTransazione);
             }
             catch (AggregateException aex)
             {
@@ -879,9 +882,7 @@ namespace BrireRa
                     rentri.Connessione.AggiornaMovimentiAccettati(rentri.Ditta.CODDIT, transazione, esitoObj.esito?.numero_registrazioni??new List<RiferimentoOperazione>(), stringaUtente, stringaProgramma);
 
                     transazione.STATO = "OK\n";
-                    // esito is dereferenced without a null check here, so an accepted result with
-                    // no esito ends in the catch below.
-                    transazione.STATO += "Registro id:" + esitoObj.esito.identificativo_registro + "." + "\n";
+                    transazione.STATO += "Registro id:" + esitoObj.esito?.identificativo_registro + "." + "\n";
                     foreach(RiferimentoOperazione riferimento in esitoObj.esito?.numero_registrazioni ?? new List<RiferimentoOperazione>())
                     {
                         transazione.STATO += $"movimenti {riferimento.progressivo} del {riferimento.anno} registrato con l'id RENTRI {riferimento.identificativo}.\n";
@@ -1061,7 +1062,7 @@ namespace BrireRa
             }
             catch (Exception ex)
             {
-                esito = "ER|" + ex.InnerException?.Message;
+                esito = "ER|" + (ex.InnerException?.Message ?? ex.Message);
             }
 
             return esito;
@@ -1222,7 +1223,9 @@ namespace BrireRa
                     cpccchk = "RentriEXE"
                 };
 
-                esito = rentri.Connessione.Salva(rifDoc);
+                // A failed save replaces the "OK|" result and its path.
+                string esitoSalvataggio = rentri.Connessione.Salva(rifDoc);
+                if (esitoSalvataggio.StartsWith("ER")) esito = esitoSalvataggio;
 
                 //segno i movimenti come esportati con export xml se non sono errori
                 if (!esito.StartsWith("ER"))
@@ -1389,8 +1392,7 @@ namespace BrireRa
                                 string nomeFile = NomeFileRegistro(codiceRegistro, false);
                                 string percorsoFile = Path.Combine(rentri.DittaRifi.RENTRI_PATH_PDF.Trim(), nomeFile);
                                 // The "reg:Items" tag is removed from the text before saving; the
-                                // signed copy below is written from the same modified text, not
-                                // from the signed document.
+                                // signed copy below is written from the signed document.
                                 string percorsoFileModificato = Funzioni.RemoveTag(xml.OuterXml, "reg:Items");
                                 File.WriteAllText(percorsoFile, percorsoFileModificato);
 
@@ -1399,7 +1401,7 @@ namespace BrireRa
                                 rentri.FirmaXML(xml);
                                 string nomeFile2 = NomeFileRegistro(codiceRegistro, true);
                                 string percorsoFile2 = Path.Combine(rentri.DittaRifi.RENTRI_PATH_PDF.Trim(), nomeFile2);
-                                File.WriteAllText(percorsoFile2, percorsoFileModificato);
+                                File.WriteAllText(percorsoFile2, xml.OuterXml);
 
                                 esito = "OK|xml salvato qui: " + percorsoFile2;
                             }
@@ -1778,9 +1780,10 @@ namespace BrireRa
             string esito = "";
 
             string NomeEXE = "\\BrireRaPDF\\BrireRaPDF.exe";
-            // The company name is passed in quotes with inner quotes escaped, so a name with
-            // spaces or quotes stays a single argument.
-            string parametri = "R" + TipoStampa + " " + NomeFilePDF + " " + PathPDF + " \"" + rentri.Ditta.RAGDIT?.Replace("\"", "\\\"") + "\"";
+            // The folder and the company name are passed in quotes, the name with inner quotes
+            // escaped, so a folder or name with spaces stays a single argument. The folder's
+            // trailing backslash is doubled so that it does not escape the closing quote.
+            string parametri = "R" + TipoStampa + " " + NomeFilePDF + " \"" + PathPDF + "\\\" \"" + rentri.Ditta.RAGDIT?.Replace("\"", "\\\"") + "\"";
 
             Funzioni.ScriviLog(">> GeneraPDF(" + parametri + ")", "S");
             esito = Funzioni.AvviaEXE(NomeEXE, parametri);

@@ -332,13 +332,14 @@ public class Rentri
 		try
 		{
 			res = ElencoSoggettiDelegati( );
-			// On failure the error text is discarded and an empty list is returned, so callers
-			// cannot tell an error from no delegates; a "null" JSON body returns null.
+			// A "null" JSON body returns null. On failure an exception with the error text is
+			// thrown, so callers can tell an error from no delegates.
 			soggDeleList = JsonConvert.DeserializeObject<List<SoggettoDelegato>>(res);
 		}
 		catch (Exception e)
 		{
 			res = "ER|" + e.Message + e.InnerException?.Message;
+			throw new Exception(res);
 		}
 		return soggDeleList;
 	}

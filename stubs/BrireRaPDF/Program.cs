@@ -6,7 +6,7 @@
 //                                                     (page 3 when options[0] is S, four copies when options[1] is S);
 //                                                     prints OK|<text>|<FIR number>
 //   M <pdf1>+<pdf2>+... <output pdf>                  the pages of the inputs in order; prints nothing on success
-//   RD|RP <file>.PDF <PDF folder>\ "<company name>"  the register (final or test) from <file>.JSON; prints OK|<pdf>
+//   RD|RP <file>.PDF "<PDF folder>\\" "<company name>"  the register (final or test) from <file>.JSON; prints OK|<pdf>
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,16 +48,7 @@ static class Program
                 case "RD":
                 case "RP":
                     {
-                        string cartella = args[2], ditta = args.Length > 3 ? args[3] : "";
-                        // Started by Mono, the folder's trailing backslash escapes the space before the
-                        // company name, and both arrive as one argument.
-                        if (args.Length == 3)
-                        {
-                            int fine = cartella.LastIndexOfAny(new[] { '/', '\\' }) + 1;
-                            ditta = cartella.Substring(fine).Trim();
-                            cartella = cartella.Substring(0, fine);
-                        }
-                        cartella = Cartella(cartella);
+                        string cartella = Cartella(args[2]), ditta = args.Length > 3 ? args[3] : "";
                         string pdf = Path.Combine(cartella, args[1]);
                         var movimenti = (object[])Json(Path.Combine(cartella, args[1].Substring(0, args[1].Length - 4) + ".JSON"));
                         var righe = new List<string> { "REGISTRO DI CARICO E SCARICO" + (args[0] == "RP" ? " - STAMPA DI PROVA" : ""), ditta, "" };
@@ -86,7 +77,7 @@ static class Program
     }
 
     // The folder as the callers pass it, with Windows separators and a trailing one.
-    static string Cartella(string s) => s.Replace('\\', Path.DirectorySeparatorChar);
+    static string Cartella(string s) => s.Replace('\\', Path.DirectorySeparatorChar).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
     static object Json(string file) => new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.DeserializeObject(File.ReadAllText(file));
 

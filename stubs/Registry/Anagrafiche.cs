@@ -43,6 +43,7 @@ static class Anagrafiche
             if (op == null) return Risposte.Errore(400, "num_iscr_sito non valido");
             if (op.Testo("identificativo") != ctx.Iss()) return Risposte.Errore(403, "sito di un altro operatore");
             if (corpo["attivita"] is not JsonArray attivita || attivita.Count == 0) return Risposte.Errore(400, "attivita obbligatoria");
+            if (corpo["attivita_rec_smalt"] is JsonArray codici && codici.Any(codice => string.IsNullOrWhiteSpace(codice?.ToString()))) return Risposte.Errore(400, "attivita_rec_smalt con un codice vuoto");
             var registro = corpo.DeepClone().AsObject();
             string id = Archivio.NuovoId("R", 11);
             registro["identificativo"] = id;

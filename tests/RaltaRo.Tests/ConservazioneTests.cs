@@ -10,7 +10,7 @@ public class ConservazioneTests
     public void RxmMandaIlRegistroInConservazione()
     {
         // Not a final export ("D"), so the movements stay exportable for the other RXM test.
-        Assert.Equal("OK", Programma.Dotnet("RXM", "0002", DatabaseTests.Odbc, "1", "2025", "2025-12-31", "P", "S"));
+        Assert.StartsWith("OK|", Programma.Dotnet("RXM", "0002", DatabaseTests.Odbc, "1", "2025", "2025-12-31", "P", "S"));
         const string nuovo = " from RENTRI_RIF_DOC0002 where num_invio = (select max(num_invio) from RENTRI_RIF_DOC0002)";
         Assert.Equal("S", DatabaseTests.Scalare("select InConservazione" + nuovo));
         string nomeFile = ((string)DatabaseTests.Scalare("select NomeFile" + nuovo)).Trim();

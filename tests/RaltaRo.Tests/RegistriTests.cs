@@ -13,6 +13,11 @@ public class RegistriTests
 
     static void Esegui(string sql) => Assert.Equal("OK", new Connessione(Odbc).ExecuteNonQuerySecco(sql));
 
+    // Production movements of company 0001, series 1, numbered by numero, with extra columns or a row source.
+    static void Movimenti(int anno, string numero, string colonne = "", string valori = "", string righe = "") =>
+        Esegui("INSERT INTO RIF_MOVIM0001 (RIF_ANNO, RIFSERIE, RIFNUMMOV, RE_PROGRES, RIFDATAMOV, DATA_CRE, RIFCAUREN, RIFCODCER, RIFDESCER, RIFSTATOFIS, RIFUNMIS, RIFQTAMOV, RIF_PERI, MOV_NOTE, RE_UMRES, RE_TIPO, RIF_CARICO, RIFPRODUT, P_DENO, P_COFI, P_INDI, P_ISTATPROV, P_ISTATCOM" + colonne + ") " +
+               $"SELECT {anno}, 1, {numero}, {numero}, '{anno}-05-01', '{anno}-05-01 08:00:00', 'NP', '150101', '', 1, 'K', 10, '', '', '', '', '', 1, 'Demo Rifiuti Srl', '12345678901', 'Via Roma 1', 15, 146" + valori + righe);
+
     // The register classes in-process on .NET, with the company's certificate where the program looks for it.
     static RegistroCaricoScarico Registro(string ditta)
     {
@@ -71,6 +76,36 @@ public class RegistriTests
     }
 
     [Fact]
+    public void RimInBlocchiDiMilleRendeOgniTransazione()
+    {
+        Movimenti(2019, "seq", righe: " FROM seq_1_to_1001");
+        string risposta = Programma.Mono("RIM", "0001", Odbc, "1", "2019", "1", "1001");
+        Assert.Matches("^OK\\|[0-9a-f-]{36}\\|[0-9a-f-]{36}$", risposta);
+
+        // The registry has registered the first block under its transaction.
+        string esito = Registro("0001").EsitoTransazione(risposta.Split('|')[1]);
+        Assert.Contains("\"progressivo\":1000,", esito);
+        Assert.DoesNotContain("\"progressivo\":1001,", esito);
+    }
+
+    [Fact]
+    public void RgtSegnalaIlMovimentoNonTrovato()
+    {
+        Movimenti(2020, "1");
+        string transazione = Programma.Mono("RIM", "0001", Odbc, "1", "2020", "1", "1").Substring(3);
+        Esegui("UPDATE RIF_MOVIM0001 SET RE_PROGRES = 99 WHERE RIF_ANNO = 2020");
+        Esegui($"INSERT INTO RE_TRASNS (GUID, TIPO, ANNO, SERIE) VALUES ('{transazione}', 'MOV', 2020, 1)");
+        Assert.Contains("movimento con progressivo rentri 1 - 2020 non trovato nel registro 1", Programma.Mono("RGT", "0001", Odbc, transazione, "utente", "GeSp"));
+    }
+
+    [Fact]
+    public void RimAccettaIlTrasportatoreEstero()
+    {
+        Movimenti(2021, "1", ", RIFTRASPORT, T_DENO, T_COFI, T_ESTERO, T_ISOEST", ", 9, 'Transports Lyon SA', 'FR12345678901', 'S', 'FR'");
+        Assert.StartsWith("OK|", Programma.Mono("RIM", "0001", Odbc, "1", "2021", "1", "1"));
+    }
+
+    [Fact]
     public void TransazioneRifiutataAzzeraIMovimenti()
     {
         // A waste code the registry refuses; the ERP marks the sent movement with the transaction.
@@ -99,13 +134,25 @@ public class RegistriTests
     [Fact]
     public void RxmFirmaIlRegistroEVerificaLaFirma()
     {
-        Assert.Equal("OK", Programma.Dotnet("RXM", "0002", Odbc, "1", "2025", "2025-12-31", "D", "N"));
-        string xml = (string)Valore("select NomeFile from RENTRI_RIF_DOC0002 where num_invio = 1");
+        string risposta = Programma.Dotnet("RXM", "0002", Odbc, "1", "2025", "2025-12-31", "D", "N");
+        string xml = (string)Valore("select NomeFile from RENTRI_RIF_DOC0002 where num_invio = (select max(num_invio) from RENTRI_RIF_DOC0002)");
+        Assert.Equal("OK|" + Path.Combine(CartellaPdf, "0002", xml.Trim()), risposta);
         Assert.Equal(2L, Convert.ToInt64(Valore("select count(*) from RIF_MOVIM0002 where RE_XML = 'S'")));
 
         // The registry validates the signature against the company's certificate.
         var registro = Registro("0002");
-        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + Path.Combine(CartellaPdf, "0002", xml.Trim())))["transazione_id"].ToString();
+        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML(risposta))["transazione_id"].ToString();
+        Assert.Contains("\"errore\":false", registro.EsitoTransazione(transazione));
+    }
+
+    [Fact]
+    public void CreaXMLNewScriveIlRegistroFirmato()
+    {
+        // The signed copy holds the signature, and the registry validates it.
+        var registro = Registro("0002");
+        string esito = registro.CreaXML_new(1, 2025);
+        Assert.StartsWith("OK|xml salvato qui: ", esito);
+        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + esito.Substring(20)))["transazione_id"].ToString();
         Assert.Contains("\"errore\":false", registro.EsitoTransazione(transazione));
     }
 
@@ -128,6 +175,21 @@ public class RegistriTests
         Assert.StartsWith("%PDF-", pdf);
         Assert.Contains("Movimento 2025/3", pdf);
         Assert.Contains("codice_eer: 150102", pdf);
+
+        // A PDF folder whose name holds a space.
+        string cartella = Path.Combine(CartellaPdf, "0001 con spazio") + "/";
+        Directory.CreateDirectory(cartella);
+        Esegui($"UPDATE DITTA_RIFI SET RENTRI_PATH_PDF = '{cartella}' WHERE CODDIT = '0001'");
+        try
+        {
+            risposta = Programma.Mono("RGP", "0001", Odbc, "2025", "1", "1", "3");
+            Assert.StartsWith("OK|" + cartella, risposta);
+            Assert.Contains("Demo Rifiuti Srl", File.ReadAllText(risposta.Substring(3)));
+        }
+        finally
+        {
+            Esegui($"UPDATE DITTA_RIFI SET RENTRI_PATH_PDF = '{Path.Combine(CartellaPdf, "0001")}/' WHERE CODDIT = '0001'");
+        }
     }
 
     [Fact]

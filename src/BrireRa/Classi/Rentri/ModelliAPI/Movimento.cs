@@ -220,8 +220,8 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                             int num = 0;
                             string[] stringa = caricoCorrente.Split('/');
                             // A malformed item, such as a missing part or a non-numeric year,
-                            // lands in the catch and is dropped without an error message. Extra
-                            // parts after the third are ignored.
+                            // lands in the catch and is reported below. Extra parts after the
+                            // third are ignored.
                             try
                             {
                                 anno = Convert.ToInt32(stringa[0]);
@@ -234,7 +234,7 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                                 identificativo = "";
                                 num = 0;
                             };
-                            // Year 0 or number 0 also counts as an invalid item and is skipped.
+                            // Year 0 or number 0 also counts as an invalid item and is reported.
                             if (anno != 0 && identificativo != "" && num != 0)
                             {
                                 riferimento.anno = anno;
@@ -242,6 +242,8 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                                 riferimento.identificativo = identificativo;
                                 riferimenti.riferimento_operazione.Add(riferimento);
                             }
+                            else if (caricoCorrente != "")
+                                s += $"movimento {m.RIFNUMMOV} con riferimento di carico non valido ({caricoCorrente}). \n";
                         }
                     }
                     // "R" marks a correction. The corrected movement's date is sent only when not
@@ -266,9 +268,9 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                         if (this.rifiuto.codice_eer.EndsWith("99"))
                         {
                             this.rifiuto.descrizione_eer = m.RIFDESCER.Replace("\r\n", "").Replace("\n", ""); ;
-                            // A description longer than 250 characters is cut to 249.
+                            // A description longer than 250 characters is cut to 250.
                             if (this.rifiuto.descrizione_eer.Length > 250)
-                                this.rifiuto.descrizione_eer = this.rifiuto.descrizione_eer.Substring(0, 249);
+                                this.rifiuto.descrizione_eer = this.rifiuto.descrizione_eer.Substring(0, 250);
                         }
                         if (rifiuto.codice_eer.EndsWith("99") && string.IsNullOrEmpty(this.rifiuto.descrizione_eer))
                             s += $"movimento {m.RIFNUMMOV} senza descrizione (richiesta giacchè il codice cer termina per 99). \n";
@@ -579,8 +581,7 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                 {
                     this.trasportatore.nazione_id = trasportatoreDB.RIFISOEST;
                     // A foreign carrier is sent with its country and without a national registry
-                    // number. Because of that, the registry-number check below always reports
-                    // foreign carriers.
+                    // number, so the registry-number check below applies to Italian carriers only.
                     this.trasportatore.num_iscrizione_albo = null;
                 }
                 else
@@ -599,9 +600,9 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                 if (string.IsNullOrEmpty(this.trasportatore.codice_fiscale) || this.trasportatore.codice_fiscale.Length < 5 || this.trasportatore.codice_fiscale.Length > 20)
                     s += $"movimento {rifnummov} con trasportatore con codice fiscale e partita iva non valide \n";
 
-                // The registry number must be two letters, a slash and six digits, for example
-                // "MI/123456".
-                if (string.IsNullOrEmpty(trasportatore.num_iscrizione_albo) || !Regex.IsMatch(trasportatore.num_iscrizione_albo, @"^([A-Za-z]{2})/([0-9]{6})$"))
+                // The registry number of an Italian carrier must be two letters, a slash and six
+                // digits, for example "MI/123456".
+                if (string.IsNullOrEmpty(trasportatore.nazione_id) && (string.IsNullOrEmpty(trasportatore.num_iscrizione_albo) || !Regex.IsMatch(trasportatore.num_iscrizione_albo, @"^([A-Za-z]{2})/([0-9]{6})$")))
                     s += $"movimento {rifnummov} con trasportatore con numero iscrizione albo non valido (deve essere del tipo AA/999999) \n";
             }
 

@@ -122,12 +122,12 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                 this.attivita.Add("IntermediazioneSenzaDetenzione");
 
             // Recovery and disposal codes are space-separated. Both lists are appended whichever
-            // of the two flags is set, so an empty field adds an empty entry.
+            // of the two flags is set; an empty or null field adds nothing.
             if (attivita.Contains("Recupero") || attivita.Contains("Smaltimento"))
             {
                 attivita_rec_smalt = new List<string>();
-                attivita_rec_smalt.AddRange(r.RECUPERO.Split(' ').ToList());
-                attivita_rec_smalt.AddRange(r.SMALTIMENTO.Split(' ').ToList());
+                attivita_rec_smalt.AddRange((r.RECUPERO ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList());
+                attivita_rec_smalt.AddRange((r.SMALTIMENTO ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList());
             }
             else
             {
