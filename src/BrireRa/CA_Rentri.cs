@@ -170,7 +170,8 @@ namespace BrireRa
             req.num_signatures = 0;
             // OID of SHA-256. It must match how the hash passed as codificaHash was computed.
             req.hash_algo = "2.16.840.1.101.3.4.2.1";
-            req.description = "Test autorizzazione firma";
+            // The form number, without spaces, is the document reference of the signature logs.
+            req.description = NumeroXFIR;
             req.auth_data = null;
             req.client_data = null;
             req.hashes.Add(codificaHash);
@@ -324,7 +325,7 @@ namespace BrireRa
                 // the subject identifier is missing.
                 if (device_id != "" && IdentificativoSoggetto != "")
                 {
-                    string url = rentri.EndPointRoot + "ca-rentri/" + rentri.DittaRifi.RENTRI_API_VER + "/" + device_id + "/" + IdentificativoSoggetto;
+                    string url = rentri.EndPointRoot + "ca-rentri/" + rentri.DittaRifi.RENTRI_API_VER + "/devices/" + device_id + "/" + IdentificativoSoggetto;
                     Funzioni.ScriviLog("Interroga(" + url + ")", "S");
                     ret = "OK|" + rentri.Interroga(url, "GET", null);
                 }

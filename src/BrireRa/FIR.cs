@@ -2578,11 +2578,10 @@ namespace BrireRa
                                     IDFIR = FF[0];
 
                                     // ModelloFIRObj never returns null; it returns an empty object
-                                    // when it fails. So the else branch below is not reached, and
-                                    // a failed download shows up as an empty nome_file.
+                                    // when it fails, which the empty content below tells apart.
                                     ModRep = ModelloFIRObj(IDFIR, Pro);
 
-                                    if (ModRep != null)
+                                    if (ModRep != null && !string.IsNullOrEmpty(ModRep.content))
                                     {
                                         FileJsonMod = ModRep.nome_file;
 
@@ -2902,10 +2901,10 @@ namespace BrireRa
             string Ritorno = "";
             string NomeDLL = "\\BrireRaPDF\\BrireRaPDF.exe";
 
-            // Arguments are a mode letter F, the quoted form number, the PDF folder and the quoted
-            // copy options. The folder is not quoted, so a path with spaces would split into
-            // several arguments.
-            string Parametri = "F \"" + NumeroFIR + "\" " + PathPDF + " \"" + OpzioniPDF + "\"";
+            // Arguments are a mode letter F, the quoted form number, the quoted PDF folder and the
+            // quoted copy options. A trailing backslash of the folder is doubled so that it does
+            // not escape the closing quote.
+            string Parametri = "F \"" + NumeroFIR + "\" \"" + PathPDF + (PathPDF.EndsWith("\\") ? "\\" : "") + "\" \"" + OpzioniPDF + "\"";
 
 
             Classi.Common.Funzioni.ScriviLog("Avvia EXE: " + NomeDLL + " - " + Parametri, "S");
@@ -2923,9 +2922,10 @@ namespace BrireRa
 
             string[] TT = ListaPDF.ToArray();
 
-            // Mode M joins the input files with '+', followed by the output file. Paths that
-            // contain spaces or '+' would be split wrongly.
-            string Parametri = "M " + string.Join("+", TT) + " " + NomeFilePDF;
+            // Mode M joins the input files with '+', followed by the output file, each quoted so
+            // that paths with spaces stay one argument. Paths that contain '+' would be split
+            // wrongly.
+            string Parametri = "M \"" + string.Join("+", TT) + "\" \"" + NomeFilePDF + "\"";
 
             // List.ToString() logs the type name, not the file names.
             Classi.Common.Funzioni.ScriviLog(">> MergePDF("+ ListaPDF.ToString() + ", " + NomeFilePDF + ")", "S");

@@ -642,9 +642,9 @@ namespace BrireRa
         /// <summary>
         /// Signs a form in four remote steps, in a fixed order. First the registry computes the
         /// hash and hands out a token. Next the signing credentials are authorised. The
-        /// authorisation is polled until a SAD arrives, then the digest is signed. Finally the
-        /// signature is posted back with the token. Each step needs the output of the one before,
-        /// so the order cannot change. Any "ER" result stops the chain and is returned.
+        /// authorisation is polled until a SAD arrives or it expires, then the digest is signed.
+        /// Finally the signature is posted back with the token. Each step needs the output of the
+        /// one before, so the order cannot change. Any "ER" result stops the chain and is returned.
         /// </summary>
         public String FirmaXFIR(String NumeroXFIR, String credentials_id, String TipoFirma)
         {
@@ -705,6 +705,9 @@ namespace BrireRa
                                 /// STEP 3 - VERIFICA AUTORIZZAZIONE
                                 bool bEnd = false;
                                 bool bTimeout = false;
+                                // The wait ends when the authorisation expires, expires_in seconds
+                                // after the authorisation reply.
+                                DateTime scadenza = DateTime.Now.AddSeconds(CARentriAuthorizeResponseObj.expires_in);
                                 System.Threading.Thread.Sleep(1000);
                                 Funzioni.ScriviLog("Ciclo di recupero stato autorizzazione...","S");
                                 while(bEnd == false && bTimeout == false)
@@ -720,7 +723,7 @@ namespace BrireRa
                                         {
                                             // The SAD granted here ends the wait, and the signing
                                             // call below uses it.
-                                            if(CARentriAuthorizeStatusResponseObj.sad != "")
+                                            if(!string.IsNullOrEmpty(CARentriAuthorizeStatusResponseObj.sad))
                                             {
                                                 Funzioni.ScriviLog("Autorizzazione concessa", "S");
                                                 CARentriAuthorizeResponseObj.sad = CARentriAuthorizeStatusResponseObj.sad;
@@ -736,6 +739,10 @@ namespace BrireRa
                                         // seconds before polling again, including the check that
                                         // ends the loop.
                                         System.Threading.Thread.Sleep(5000);
+                                        if(bEnd == false && DateTime.Now > scadenza)
+                                        {
+                                            bTimeout = true;
+                                        }
                                     }
                                     else
                                     {
@@ -771,6 +778,10 @@ namespace BrireRa
                                                 StatusRitorno = "ER|Nessuna firma disponibile";
                                             }
                                         }
+                                        else
+                                        {
+                                            StatusRitorno = Risposta;
+                                        }
                                     }
                                     else
                                     {
@@ -784,6 +795,10 @@ namespace BrireRa
                                     StatusRitorno = "ER|Autorizzazione non concessa o limite di tempo scaduto";
                                 }
                             }
+                        }
+                        else
+                        {
+                            StatusRitorno = Risposta;
                         }
 
                         // HashSignature stays empty on every failure path above. In that case the
@@ -865,6 +880,10 @@ namespace BrireRa
                         Funzioni.ScriviLog("Errore nel recupero dell'esito del calcolo codice hash","S");
                         StatusRitorno = "ER|Errore nel recupero dell'esito del calcolo codice hash";
                     }
+                }
+                else
+                {
+                    StatusRitorno = Risposta;
                 }
             }
             else
@@ -1545,7 +1564,7 @@ namespace BrireRa
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroFIR.Replace(" ", "") + "/acquisizione-visibilita/OP0000AAA000000-AA0000";
                     Funzioni.ScriviLog(Url,"S");
                     HttpResponseMessage StatusRitornoHTTP = rentri.InterrogaWithResponse(Url, "POST");
-                    if(StatusRitorno != null)
+                    if(StatusRitornoHTTP != null)
                     {
                         if(StatusRitornoHTTP.IsSuccessStatusCode)
                         {
@@ -1591,7 +1610,7 @@ namespace BrireRa
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroFIR.Replace(" ", "") + "/rilascio-visibilita/OP0000AAA000000-AA0000";
                     Funzioni.ScriviLog(Url,"S");
                     HttpResponseMessage StatusRitornoHTTP = rentri.InterrogaWithResponse(Url, "POST");
-                    if(StatusRitorno != null)
+                    if(StatusRitornoHTTP != null)
                     {
                         if(StatusRitornoHTTP.IsSuccessStatusCode)
                         {

@@ -69,17 +69,20 @@ static class CaRentri
             return errore ?? Risposte.Json(c.Dati.DeepClone().AsObject().Tolto("chiave", "certificato"));
         });
 
-        // An authorization to sign hashes: granted by the stand-in, its SAD is given by authorize-check.
+        // An authorization to sign hashes: granted by the stand-in, its SAD is given by authorize-check;
+        // a credential whose user never approves ("approva": false) stays pending, with an empty SAD.
+        // The description is the document reference of the signature logs.
         app.MapPost("/ca-rentri/{v}/credentials/authorize", (HttpContext ctx) =>
         {
             var corpo = ctx.Corpo();
-            var (_, errore) = DelChiamante(ctx, corpo?.Testo("credentials_id"));
+            var (c, errore) = DelChiamante(ctx, corpo?.Testo("credentials_id"));
             if (errore != null) return errore;
             if (corpo["hashes"] is not JsonArray { Count: > 0 } hashes) return Risposte.Errore(400, "hashes obbligatori");
             string handle = Guid.NewGuid().ToString();
+            string sad = c.Dati["approva"]?.GetValue<bool>() == false ? "" : Convert.ToBase64String(RandomNumberGenerator.GetBytes(24));
             lock (db.Blocco)
-                autorizzazioni[handle] = new JsonObject { ["credentials_id"] = corpo.Testo("credentials_id"), ["hashes"] = hashes.DeepClone(), ["sad"] = Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)) };
-            return Risposte.Json(new JsonObject { ["handle"] = handle, ["expires_in"] = 300 });
+                autorizzazioni[handle] = new JsonObject { ["credentials_id"] = corpo.Testo("credentials_id"), ["hashes"] = hashes.DeepClone(), ["sad"] = sad, ["descrizione"] = corpo.Testo("description") };
+            return Risposte.Json(new JsonObject { ["handle"] = handle, ["expires_in"] = c.Dati["scadenza_autorizzazione"]?.GetValue<int>() ?? 300 });
         });
 
         app.MapGet("/ca-rentri/{v}/credentials/authorize-check/{handle}", (HttpContext ctx, string handle) =>
@@ -98,7 +101,7 @@ static class CaRentri
             var (c, errore) = DelChiamante(ctx, corpo?.Testo("credentials_id"));
             if (errore != null) return errore;
             JsonObject a;
-            lock (db.Blocco) a = autorizzazioni.Values.FirstOrDefault(x => x.Testo("sad") == corpo.Testo("sad") && x.Testo("credentials_id") == corpo.Testo("credentials_id"));
+            lock (db.Blocco) a = autorizzazioni.Values.FirstOrDefault(x => x.Testo("sad") != "" && x.Testo("sad") == corpo.Testo("sad") && x.Testo("credentials_id") == corpo.Testo("credentials_id"));
             if (a == null) return Risposte.Errore(401, "SAD non valido per le credenziali");
             var autorizzati = a["hashes"].AsArray().Select(h => h.GetValue<string>()).ToHashSet();
             var hashes = corpo["hashes"]?.AsArray().Select(h => h.GetValue<string>()).ToList() ?? [];
@@ -109,8 +112,7 @@ static class CaRentri
                 foreach (string h in hashes)
                 {
                     firme.Add(Convert.ToBase64String(c.Chiave.SignHash(Convert.FromBase64String(h))));
-                    string documento = db.Firme.Values.FirstOrDefault(f => f.Testo("digest") == h)?.Testo("numero") ?? "";
-                    log.Add(new JsonObject { ["credentials_id"] = c.Dati.Testo("credentials_id"), ["document_reference"] = documento, ["hash"] = h, ["data"] = Risposte.Ora(), ["esito"] = "OK" });
+                    log.Add(new JsonObject { ["credentials_id"] = c.Dati.Testo("credentials_id"), ["document_reference"] = Formulari.Chiave(a.Testo("descrizione")), ["hash"] = h, ["data"] = Risposte.Ora(), ["esito"] = "OK" });
                 }
                 autorizzazioni.Remove(autorizzazioni.First(x => x.Value == a).Key);
             }

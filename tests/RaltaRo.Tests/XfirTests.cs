@@ -83,9 +83,19 @@ public class XfirTests
         string numero = NuovoFormulario();
         Assert.Contains("\"credentials_id\":\"CRED00001\"", Ok(X("XI", "CRED00001")));
 
+        // A credential of another subject is refused; one whose user never approves ends when the authorisation expires.
+        Assert.StartsWith("ER|", X("XF", numero, "CRED00002", "Trasportatore"));
+        Assert.Equal("ER|Autorizzazione non concessa o limite di tempo scaduto", X("XF", numero, "CRED00003", "Trasportatore"));
+
         Assert.Equal("OK!XFIR firmato (DEMO)", X("XF", numero, "CRED00001", "Trasportatore"));
         Assert.Equal("OK|Firmato", X("XV", numero));
         Assert.Equal("Trasportatore", (string)Dettaglio(numero)["firme"][0]["tipo_firma"]);
+
+        // The signature log of the credential, by the form's number (the tools window's Log).
+        Programma.CertificatiInCartella();
+        var credenziali = new CA_Rentri();
+        credenziali.InizializzaDLL("0001", Odbc);
+        Assert.Contains("\"document_reference\":\"" + numero.Replace(" ", "") + "\"", Ok(credenziali.LogFirmaRemota("CRED00001", numero)));
     }
 
     [Fact]
@@ -96,6 +106,7 @@ public class XfirTests
         var credenziali = new CA_Rentri();
         credenziali.InizializzaDLL("0001", Odbc);
         Assert.Contains("\"model\":\"SM-G525F\"", credenziali.ElencoDispositivi("01234567890"));
+        Assert.Contains("\"name\":\"Galaxy XCover 5\"", Ok(credenziali.DettaglioDispositivo("0000000000000000", "01234567890")));
         Assert.Contains("\"num_iscr_sito\":\"OP0000000001-MI0001\"", credenziali.InformazioniBoarding("00000000-0000-0000-0000-000000000000", "000000"));
         Assert.Matches("^OK\\|\\{\"credentials_id\":\"C[0-9A-Z]{8}\",\"pin\":\"\\d{6}\"\\}$",
             credenziali.CreaCredenziali(B64("{\"identificativo_soggetto\":\"01234567890\",\"num_iscr_sito\":\"OP0000XXX000000-XX0000\"}")));
