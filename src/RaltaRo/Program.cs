@@ -71,8 +71,8 @@ namespace RaltaRo
         /// <returns>xml di uscita</returns>
         private static string ElaboraRichiesta(string[] args)
         {
-            // The default is an empty string. Unknown codes, and branches whose call throws and is
-            // caught, return this value.
+            // The default is an empty string, which unknown codes return. Branches whose call
+            // throws and is caught return "ER|" and the message.
             string xmlOut = "";
 
             // The first three arguments are always read. Fewer than three throws
@@ -106,7 +106,7 @@ namespace RaltaRo
                             break;
 
                         // This needs args[3] to args[8], nine arguments in all. Missing ones are
-                        // caught below, so the reply stays empty.
+                        // caught below and answered with "ER|" and the message.
                         case "G":
                             try
                             {
@@ -157,9 +157,10 @@ namespace RaltaRo
                             }
                             catch (Exception ex)
                             {
-                                // Only the message is logged. The caller sees an empty reply, with
-                                // no error text.
+                                // The message is logged and answered, so the caller sees the
+                                // failure.
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -304,7 +305,8 @@ namespace RaltaRo
                     switch (iFunzione.Substring(1))
                     {
                         // Every XFIR case wraps its argument reads and its call in try. Too few
-                        // arguments or a failing call is only logged, and the reply is empty.
+                        // arguments or a failing call is logged and answered with "ER|" and the
+                        // message.
                         case "G": // crea xml - solo xml di ingresso
                             try
                             {
@@ -316,6 +318,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -330,6 +333,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -343,6 +347,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -356,6 +361,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -370,6 +376,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -384,6 +391,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -399,6 +407,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -412,6 +421,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -426,6 +436,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -439,6 +450,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -453,6 +465,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -467,6 +480,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -481,6 +495,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -497,6 +512,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -515,6 +531,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -528,6 +545,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -542,6 +560,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -556,6 +575,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -570,6 +590,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -584,6 +605,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -601,6 +623,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -616,6 +639,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -632,6 +656,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 
@@ -649,6 +674,7 @@ namespace RaltaRo
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
+                                xmlOut = "ER|" + ex.Message;
                             }
                             break;
 

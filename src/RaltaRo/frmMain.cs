@@ -17,8 +17,9 @@ namespace RaltaRo
             if (txtPassword.Text == "<PASSWORD>")
             {
                 frmTools f = new frmTools();
-                // Blocks until the tools window closes.
+                // Blocks until the tools window closes, which is then disposed.
                 f.ShowDialog();
+                f.Dispose();
             }
         }
 

@@ -79,6 +79,7 @@ static class DatiRegistri
             if (errore != null) return errore;
             var validazione = new JsonArray();
             void Errore(string campo, string messaggio) => validazione.Add(new JsonObject { ["campo"] = campo, ["tipo"] = "Errore", ["codice_messaggio"] = messaggio, ["parametri"] = new JsonArray() });
+            if (ctx.Corpo()?.Testo("mime") != "application/xml") Errore("mime", "tipo mime non valido");
             try
             {
                 var xml = new XmlDocument { PreserveWhitespace = true };

@@ -27,6 +27,6 @@ public class VerificaModel
         // so a 3 MB file gives about 4 MB of text.
         file_content = Convert.ToBase64String(File.ReadAllBytes(indirizzoFileXML));
         nome_file = Path.GetFileName(indirizzoFileXML);
-        mime = "application / xml";
+        mime = "application/xml";
     }
 }
