@@ -1046,8 +1046,10 @@ namespace SolteTra
                 query += "'" + x.Blocco.Replace("'", "''") + "',";
                 query += "'" + x.Descrizione.Replace("'", "''") + "',";
                 query += "'" + x.Attivo.Replace("'", "''") + "',";
+                query += "?";
                 query += ")";
                 comando.CommandText = query;
+                comando.Parameters.AddWithValue("UltimoAgg", x.UltimoAgg);
                 comando.ExecuteNonQuery();
                 // Commit the transaction
                 transazione.Commit();
@@ -1612,8 +1614,9 @@ namespace SolteTra
                 if (movimentoRIF == null)
                 {
                     risultato = $"ER|movimento con progressivo rentri {movimento.progressivo} - {movimento.anno} non trovato nel registro {serie}";
-                    // A movement that is not found is skipped, and the loop goes on with the next
-                    // one.
+                    // A movement that is not found is reported and skipped, and the loop goes on
+                    // with the next one.
+                    risultatoFinale += risultato;
                     continue;
                 }
                 //altrimenti prpseguo
@@ -1627,16 +1630,24 @@ namespace SolteTra
                 {
                     //mi cerco il movimento da rettificare e cambio lo stato
                     RIF_MOVIM movimentoDaRettificare = CercaMovimento(ditta, movimentoRIF.RE_ANNO, serie, movimentoRIF.RE_MOVRE); // il riferimeto del movimento da rettificare sta nel campo RE_MOVRE del movimento in .... 
-                    movimentoDaRettificare.RE_STATO = "Rettificato";
-                    risultato = Aggiorna(movimentoDaRettificare);
-                    if (risultato != "OK") { risultatoFinale += risultato; }
+                    if (movimentoDaRettificare == null) { risultatoFinale += $"ER|movimento rettificato {movimentoRIF.RE_MOVRE} - {movimentoRIF.RE_ANNO} non trovato nel registro {serie}"; }
+                    else
+                    {
+                        movimentoDaRettificare.RE_STATO = "Rettificato";
+                        risultato = Aggiorna(movimentoDaRettificare);
+                        if (risultato != "OK") { risultatoFinale += risultato; }
+                    }
                 }
                 else if (movimentoRIF.RE_TIPO == "A")
                 {
                     RIF_MOVIM movimentoDaAnnullare = CercaMovimento(ditta, movimentoRIF.RE_ANNO, serie, movimentoRIF.RE_MOVRE); // il riferimeto del movimento da rettificare sta nel campo RE_MOVRE del movimento in .... 
-                    movimentoDaAnnullare.RE_STATO = "Annullato";
-                    risultato = Aggiorna(movimentoDaAnnullare);
-                    if (risultato != "OK") { risultatoFinale += risultato; }
+                    if (movimentoDaAnnullare == null) { risultatoFinale += $"ER|movimento annullato {movimentoRIF.RE_MOVRE} - {movimentoRIF.RE_ANNO} non trovato nel registro {serie}"; }
+                    else
+                    {
+                        movimentoDaAnnullare.RE_STATO = "Annullato";
+                        risultato = Aggiorna(movimentoDaAnnullare);
+                        if (risultato != "OK") { risultatoFinale += risultato; }
+                    }
                 }
                 //update movimento
                 risultato = Aggiorna(movimentoRIF);
@@ -1697,16 +1708,24 @@ namespace SolteTra
                     RIF_MOVIM movimentoRettificato = CercaMovimento(ditta, movimentoRIF.RE_ANNO, serie, movimentoRIF.RE_MOVRE);
                     // An empty state puts the referenced movement back as it was before it was
                     // corrected or cancelled.
-                    movimentoRettificato.RE_STATO = "";
-                    risultato = Aggiorna(movimentoRettificato);
-                    if (risultato != "OK") { risultatoFinale += risultato; }
+                    if (movimentoRettificato == null) { risultatoFinale += $"ER|movimento rettificato {movimentoRIF.RE_MOVRE} - {movimentoRIF.RE_ANNO} non trovato nel registro {serie}"; }
+                    else
+                    {
+                        movimentoRettificato.RE_STATO = "";
+                        risultato = Aggiorna(movimentoRettificato);
+                        if (risultato != "OK") { risultatoFinale += risultato; }
+                    }
                 }
                 else if (movimentoRIF.RE_TIPO == "A")
                 {
                     RIF_MOVIM movimentoAnnullato = CercaMovimento(ditta, movimentoRIF.RE_ANNO, serie, movimentoRIF.RE_MOVRE); // il riferimeto del movimento da rettificare sta nel campo RE_MOVRE del movimento in .... 
-                    movimentoAnnullato.RE_STATO = "";
-                    risultato = Aggiorna(movimentoAnnullato);
-                    if (risultato != "OK") { risultatoFinale += risultato; }
+                    if (movimentoAnnullato == null) { risultatoFinale += $"ER|movimento annullato {movimentoRIF.RE_MOVRE} - {movimentoRIF.RE_ANNO} non trovato nel registro {serie}"; }
+                    else
+                    {
+                        movimentoAnnullato.RE_STATO = "";
+                        risultato = Aggiorna(movimentoAnnullato);
+                        if (risultato != "OK") { risultatoFinale += risultato; }
+                    }
                 }
                 risultato = Aggiorna(movimentoRIF, rentriProgressivo);
                 //per ora lascio la stessa tabella di GeSp
