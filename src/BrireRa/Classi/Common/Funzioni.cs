@@ -114,6 +114,9 @@ namespace BrireRa.Classi.Common
                 // Carico la risposta
                 ret = sr.ReadToEnd();
                 sr.Close();
+                // The output ends as the program exits; waiting for the exit keeps the finally
+                // below from killing a process that is already gone, which throws.
+                processo.WaitForExit();
             }
             catch (Exception ex)
             {
