@@ -152,7 +152,7 @@ public class RegistriTests
         var registro = Registro("0002");
         string esito = registro.CreaXML_new(1, 2025);
         Assert.StartsWith("OK|xml salvato qui: ", esito);
-        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML("OK|" + esito.Substring(20)))["transazione_id"].ToString();
+        string transazione = Newtonsoft.Json.Linq.JObject.Parse(registro.VerificaXML(esito.Replace("OK|xml salvato qui: ", "OK|")))["transazione_id"].ToString();
         Assert.Contains("\"errore\":false", registro.EsitoTransazione(transazione));
     }
 
