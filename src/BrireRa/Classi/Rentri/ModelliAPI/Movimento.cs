@@ -468,7 +468,7 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
         /// </summary>
         internal string ValorizzaSoggetti(int rifnummov,
             SolteTra.RIF_SOGGETTI produttoreDB,
-            RIF_SOGGETTI_UBIC ubicazioneProduttoreDB = null,
+            SolteTra.RIF_SOGGETTI_UBIC ubicazioneProduttoreDB = null,
             SolteTra.RIF_SOGGETTI trasportatoreDB = null,
             SolteTra.GeSp.Unit.RIF_DESTI destinatarioDB = null,
             List<SolteTra.RIF_SOGGETTI> intermediariDB = null,

@@ -1,4 +1,4 @@
-using SolteTra;
+namespace SolteTra;
 
 public class RIF_SOGGETTI_UBIC : IoggettoDB
 {
