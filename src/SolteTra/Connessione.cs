@@ -127,7 +127,6 @@ namespace SolteTra
             while (dataReader.Read())
             {
                 var oggettoDaAggiungere = new T();
-                ref T risultato = ref oggettoDaAggiungere;
                 for (int i = 0; i < dataReader.FieldCount; i++)
                 {
                     PropertyInfo proprietà = null;
@@ -454,14 +453,13 @@ namespace SolteTra
                             // into the text, so both must keep walking the properties in one
                             // order.
                             risultato += $"{property.Name} = ? ,";
-                            DateTime? value1 = (DateTime?)value;
+                            DateTime? valoreData = (DateTime?)value;
 
-                            if (value1.HasValue)
+                            if (valoreData.HasValue)
                             {
-                                DateTime dt = value1.Value;
+                                DateTime dt = valoreData.Value;
 
                                 //verifico se data inizia con il valore minimo
-                                string dt1 = dt.ToString("O");
                                 // A DateTime left at its minimum value formats in "O" as
                                 // "0001-01-01T00:00:00.0000000", so an unset date is written as
                                 // NULL instead of year 1. The insert path has no such check and
@@ -538,7 +536,7 @@ namespace SolteTra
         private string QueryInsert<T>(T oggettoDB) where T : new()
         {
             string risultato = "";
-            string risultato2 = "";
+            string valori = "";
             OdbcCommand comando = new OdbcCommand();
             comando.Connection = I_Connessione;
             I_Connessione?.Open();
@@ -559,7 +557,7 @@ namespace SolteTra
                     risultato += "INSERT INTO " + tableName + " (";
                 }
 
-                risultato2 += "VALUES (";
+                valori += "VALUES (";
                 foreach (PropertyInfo property in typeof(T).GetProperties())
                 {
                     //escludo acora DITTA anche se per ora non è previsto l'utilizzo del campo
@@ -579,19 +577,19 @@ namespace SolteTra
                     {
                         if (property.PropertyType == typeof(string))
                         {
-                            risultato2 += $"'{value.ToString()?.Replace("'", "''")}',";
+                            valori += $"'{value.ToString()?.Replace("'", "''")}',";
                         }
                         else if (property.PropertyType == typeof(DateTime?) || property.PropertyType == typeof(DateTime))
                         {
                             // Date columns use positional "?" markers here as well, so parameters
                             // are added in the same column order.
-                            risultato2 += " ?,";
+                            valori += " ?,";
                             
-                            DateTime? value1 = (DateTime?)value;
+                            DateTime? valoreData = (DateTime?)value;
 
-                            if (value1.HasValue)
+                            if (valoreData.HasValue)
                             {
-                                DateTime dt = value1.Value;
+                                DateTime dt = valoreData.Value;
 
                                 //tolgo i millisecondi in quanto si differenziano e il lato server non valorizza
                                 dt = dt.AddMilliseconds(-dt.Millisecond);
@@ -604,24 +602,24 @@ namespace SolteTra
                         }
                         else if (property.PropertyType == typeof(decimal))
                         {
-                            risultato2 += $" {value?.ToString()?.Replace(",", ".")},";
+                            valori += $" {value?.ToString()?.Replace(",", ".")},";
                         }
                         else if (property.PropertyType == typeof(bool))
                         {
-                            risultato2 += $" '{value.ToString()}',";
+                            valori += $" '{value.ToString()}',";
                         }
                         else
                         {
-                            risultato2 += $" {value},";
+                            valori += $" {value},";
                         }
                     }
                     else
-                        risultato2 += " null,";
+                        valori += " null,";
                 }
                 //Tolgo ultima virgola
                 risultato = risultato.Remove(risultato.Length - 1) + ") ";
-                risultato2 = risultato2.Remove(risultato2.Length - 1) + ")";
-                comando.CommandText = risultato + risultato2;
+                valori = valori.Remove(valori.Length - 1) + ")";
+                comando.CommandText = risultato + valori;
                 comando.ExecuteNonQuery();
                 // Commit the transaction
                 transazione.Commit();
@@ -889,21 +887,20 @@ namespace SolteTra
             if (dataReader.Read())
             {
                 unitaDitta = new unitDitta();
-                ref var ud = ref unitaDitta;
-                ud.CODDIT = ditta;
-                if (!(dataReader["RAGDIT"] == DBNull.Value)) { ud.RAGDIT = dataReader["RAGDIT"].ToString().Trim(); }
-                if (!(dataReader["INDIRIZZO"] == DBNull.Value)) { ud.INDIRIZZO = dataReader["INDIRIZZO"].ToString().Trim(); }
-                if (!(dataReader["CAP"] == DBNull.Value)) { ud.CAP = dataReader["CAP"].ToString().Trim(); }
-                if (!(dataReader["CITTA"] == DBNull.Value)) { ud.CITTA = dataReader["CITTA"].ToString().Trim(); }
+                unitaDitta.CODDIT = ditta;
+                if (!(dataReader["RAGDIT"] == DBNull.Value)) { unitaDitta.RAGDIT = dataReader["RAGDIT"].ToString().Trim(); }
+                if (!(dataReader["INDIRIZZO"] == DBNull.Value)) { unitaDitta.INDIRIZZO = dataReader["INDIRIZZO"].ToString().Trim(); }
+                if (!(dataReader["CAP"] == DBNull.Value)) { unitaDitta.CAP = dataReader["CAP"].ToString().Trim(); }
+                if (!(dataReader["CITTA"] == DBNull.Value)) { unitaDitta.CITTA = dataReader["CITTA"].ToString().Trim(); }
                 // PROVI and the CONS_EDOK_ fields are stored without Trim, unlike the fields
                 // above.
-                if (!(dataReader["PROVI"] == DBNull.Value)) { ud.PROVI = dataReader["PROVI"].ToString(); }
-                if (!(dataReader["CONS_EDOK_API"] == DBNull.Value)) { ud.CONS_EDOK_API = dataReader["CONS_EDOK_API"].ToString(); }
-                if (!(dataReader["CONS_EDOK_AUTH"] == DBNull.Value)) { ud.CONS_EDOK_AUTH = dataReader["CONS_EDOK_AUTH"].ToString(); }
-                if (!(dataReader["CONS_EDOK_USER"] == DBNull.Value)) { ud.CONS_EDOK_USER = dataReader["CONS_EDOK_USER"].ToString(); }
-                if (!(dataReader["CONS_EDOK_PWD"] == DBNull.Value)) { ud.CONS_EDOK_PWD = dataReader["CONS_EDOK_PWD"].ToString(); }
-                if (!(dataReader["CONS_EDOK_CUSTOMER_ID"] == DBNull.Value)) { ud.CONS_EDOK_CUSTOMER_ID = dataReader["CONS_EDOK_CUSTOMER_ID"].ToString(); }
-                if (!(dataReader["CONS_EDOK_COMPANY_ID"] == DBNull.Value)) { ud.CONS_EDOK_COMPANY_ID = dataReader["CONS_EDOK_COMPANY_ID"].ToString(); }
+                if (!(dataReader["PROVI"] == DBNull.Value)) { unitaDitta.PROVI = dataReader["PROVI"].ToString(); }
+                if (!(dataReader["CONS_EDOK_API"] == DBNull.Value)) { unitaDitta.CONS_EDOK_API = dataReader["CONS_EDOK_API"].ToString(); }
+                if (!(dataReader["CONS_EDOK_AUTH"] == DBNull.Value)) { unitaDitta.CONS_EDOK_AUTH = dataReader["CONS_EDOK_AUTH"].ToString(); }
+                if (!(dataReader["CONS_EDOK_USER"] == DBNull.Value)) { unitaDitta.CONS_EDOK_USER = dataReader["CONS_EDOK_USER"].ToString(); }
+                if (!(dataReader["CONS_EDOK_PWD"] == DBNull.Value)) { unitaDitta.CONS_EDOK_PWD = dataReader["CONS_EDOK_PWD"].ToString(); }
+                if (!(dataReader["CONS_EDOK_CUSTOMER_ID"] == DBNull.Value)) { unitaDitta.CONS_EDOK_CUSTOMER_ID = dataReader["CONS_EDOK_CUSTOMER_ID"].ToString(); }
+                if (!(dataReader["CONS_EDOK_COMPANY_ID"] == DBNull.Value)) { unitaDitta.CONS_EDOK_COMPANY_ID = dataReader["CONS_EDOK_COMPANY_ID"].ToString(); }
             }
             else
             {
@@ -935,18 +932,17 @@ namespace SolteTra
             if (dataReader.Read())
             {
                 unitRifi = new unitDittaRifi();
-                ref var ud = ref unitRifi;
-                ud.CODDIT = ditta;
-                if (!(dataReader["RENTRI_NUM_ISCR"] == DBNull.Value)) { ud.RENTRI_NUM_ISCR = dataReader["RENTRI_NUM_ISCR"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_PATH_PDF"] == DBNull.Value)) { ud.RENTRI_PATH_PDF = dataReader["RENTRI_PATH_PDF"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_PASSWORD"] == DBNull.Value)) { ud.RENTRI_PASSWORD = dataReader["RENTRI_PASSWORD"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_PATH_P12"] == DBNull.Value)) { ud.RENTRI_PATH_P12 = dataReader["RENTRI_PATH_P12"].ToString().Trim(); }
-                if (!(dataReader["RIF_ALBO"] == DBNull.Value)) { ud.RIF_ALBO = dataReader["RIF_ALBO"].ToString().Trim(); }
-                if (!(dataReader["RIF_TRASPABI"] == DBNull.Value)) { ud.RIF_TRASPABI = dataReader["RIF_TRASPABI"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_DEMO"] == DBNull.Value)) { ud.RENTRI_DEMO = dataReader["RENTRI_DEMO"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_API_VER"] == DBNull.Value)) { ud.RENTRI_API_VER = dataReader["RENTRI_API_VER"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_INVIO"] == DBNull.Value)) { ud.RENTRI_INVIO = dataReader["RENTRI_INVIO"].ToString().Trim(); }
-                if (!(dataReader["RENTRI_ORDMOV"] == DBNull.Value)) { ud.RENTRI_ORDMOV = dataReader["RENTRI_ORDMOV"].ToString().Trim(); }
+                unitRifi.CODDIT = ditta;
+                if (!(dataReader["RENTRI_NUM_ISCR"] == DBNull.Value)) { unitRifi.RENTRI_NUM_ISCR = dataReader["RENTRI_NUM_ISCR"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_PATH_PDF"] == DBNull.Value)) { unitRifi.RENTRI_PATH_PDF = dataReader["RENTRI_PATH_PDF"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_PASSWORD"] == DBNull.Value)) { unitRifi.RENTRI_PASSWORD = dataReader["RENTRI_PASSWORD"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_PATH_P12"] == DBNull.Value)) { unitRifi.RENTRI_PATH_P12 = dataReader["RENTRI_PATH_P12"].ToString().Trim(); }
+                if (!(dataReader["RIF_ALBO"] == DBNull.Value)) { unitRifi.RIF_ALBO = dataReader["RIF_ALBO"].ToString().Trim(); }
+                if (!(dataReader["RIF_TRASPABI"] == DBNull.Value)) { unitRifi.RIF_TRASPABI = dataReader["RIF_TRASPABI"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_DEMO"] == DBNull.Value)) { unitRifi.RENTRI_DEMO = dataReader["RENTRI_DEMO"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_API_VER"] == DBNull.Value)) { unitRifi.RENTRI_API_VER = dataReader["RENTRI_API_VER"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_INVIO"] == DBNull.Value)) { unitRifi.RENTRI_INVIO = dataReader["RENTRI_INVIO"].ToString().Trim(); }
+                if (!(dataReader["RENTRI_ORDMOV"] == DBNull.Value)) { unitRifi.RENTRI_ORDMOV = dataReader["RENTRI_ORDMOV"].ToString().Trim(); }
             }
             else
             {
@@ -984,11 +980,10 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref blocco;
-                query += "UPDATE " + Tabella("RENTRI_BLOCCHI", x.DITTA) + " SET ";
-                query += "Descrizione = '" + x.Descrizione.Replace("'", "''") + "',";
-                query += "Attivo = '" + x.Attivo.Replace("'", "''") + "' ";
-                query += "WHERE Blocco='" + x.Blocco?.Replace("'", "''") + "'";
+                query += "UPDATE " + Tabella("RENTRI_BLOCCHI", blocco.DITTA) + " SET ";
+                query += "Descrizione = '" + blocco.Descrizione.Replace("'", "''") + "',";
+                query += "Attivo = '" + blocco.Attivo.Replace("'", "''") + "' ";
+                query += "WHERE Blocco='" + blocco.Blocco?.Replace("'", "''") + "'";
                 comando.CommandText = query;
                 comando.ExecuteNonQuery();
                 // Commit the transaction
@@ -1036,20 +1031,19 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref blocco;
-                query += "INSERT INTO " + Tabella("RENTRI_BLOCCHI", x.DITTA) + " (";
+                query += "INSERT INTO " + Tabella("RENTRI_BLOCCHI", blocco.DITTA) + " (";
                 query += "Blocco,";
                 query += "Descrizione,";
                 query += "Attivo,";
                 query += "UltimoAgg";
                 query += ") VALUES (";
-                query += "'" + x.Blocco.Replace("'", "''") + "',";
-                query += "'" + x.Descrizione.Replace("'", "''") + "',";
-                query += "'" + x.Attivo.Replace("'", "''") + "',";
+                query += "'" + blocco.Blocco.Replace("'", "''") + "',";
+                query += "'" + blocco.Descrizione.Replace("'", "''") + "',";
+                query += "'" + blocco.Attivo.Replace("'", "''") + "',";
                 query += "?";
                 query += ")";
                 comando.CommandText = query;
-                comando.Parameters.AddWithValue("UltimoAgg", x.UltimoAgg);
+                comando.Parameters.AddWithValue("UltimoAgg", blocco.UltimoAgg);
                 comando.ExecuteNonQuery();
                 // Commit the transaction
                 transazione.Commit();
@@ -1161,17 +1155,16 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref rentriFIR;
-                query += "UPDATE " + Tabella("RENTRIFIR_GENERATI", x.DITTA) + " SET ";
+                query += "UPDATE " + Tabella("RENTRIFIR_GENERATI", rentriFIR.DITTA) + " SET ";
                 query += "Seriale = '" + rentriFIR.Seriale?.Replace("'", "''") + "',";
                 query += "IDSoggetto = " + rentriFIR.IDSoggetto.ToString() + ",";
-                query += "IDFIR = '" + Convert.ToString(rentriFIR.IDFIR)?.Replace("'", "''") + "',";
+                query += "IDFIR = '" + rentriFIR.IDFIR?.Replace("'", "''") + "',";
                 query += "Progressivo = " + rentriFIR.Progressivo.ToString() + ",";
                 query += "DataRichiesta = '" + rentriFIR.DataRichiesta.ToString() + "',";
-                query += "UtenteRichiesta = '" + Convert.ToString(rentriFIR.UtenteRichiesta)?.Replace("'", "''") + "',";
+                query += "UtenteRichiesta = '" + rentriFIR.UtenteRichiesta?.Replace("'", "''") + "',";
                 query += "NomeCognomeRichiesta = '" + rentriFIR.NomeCognomeRichiesta.Trim().Replace("'", "''") + "',";
                 query += "DenominazioneSoggetto = '" + rentriFIR.DenominazioneSoggetto.Trim().Replace("'", "''") + "',";
-                query += "CodiceFiscaleSoggetto = '" + Convert.ToString(rentriFIR.CodiceFiscaleSoggetto)?.Replace("'", "''") + "',";
+                query += "CodiceFiscaleSoggetto = '" + rentriFIR.CodiceFiscaleSoggetto?.Replace("'", "''") + "',";
                 query += "cciaaNome = '" + rentriFIR.cciaaNome.Trim().Replace("'", "''") + "',";
                 query += "IDMezzo = " + rentriFIR.IDMezzo.ToString() + ", ";
                 query += "IDDip = " + rentriFIR.IDDip.ToString() + ", ";
@@ -1183,11 +1176,11 @@ namespace SolteTra
                 query += "SerieMovimento = " + rentriFIR.SerieMovimento.ToString() + ", ";
                 query += "AnnoMovimento = " + rentriFIR.AnnoMovimento.ToString() + ", ";
                 query += "Riga = " + rentriFIR.Riga.ToString() + ", ";
-                query += "Annullato = '" + Convert.ToString(rentriFIR.Annullato)?.Replace("'", "''") + "',";
-                query += "Assegnato = '" + Convert.ToString(rentriFIR.Assegnato)?.Replace("'", "''") + "',";
-                query += "Stampato = '" + Convert.ToString(rentriFIR.Stampato)?.Replace("'", "''") + "',";
+                query += "Annullato = '" + rentriFIR.Annullato?.Replace("'", "''") + "',";
+                query += "Assegnato = '" + rentriFIR.Assegnato?.Replace("'", "''") + "',";
+                query += "Stampato = '" + rentriFIR.Stampato?.Replace("'", "''") + "',";
                 query += "cpccchk = 'mivivifir'";
-                query += "WHERE Seriale='" + x.Seriale?.Replace("'", "''") + "'";
+                query += "WHERE Seriale='" + rentriFIR.Seriale?.Replace("'", "''") + "'";
                 comando.CommandText = query;
                 comando.ExecuteNonQuery();
                 // Commit the transaction
@@ -1235,8 +1228,7 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref rentriFIR;
-                query += "INSERT INTO " + Tabella("RENTRIFIR_GENERATI", x.DITTA) + " (";
+                query += "INSERT INTO " + Tabella("RENTRIFIR_GENERATI", rentriFIR.DITTA) + " (";
                 query += "Seriale,";
                 query += "IDSoggetto,";
                 query += "IDFIR,";
@@ -1264,13 +1256,13 @@ namespace SolteTra
                 query += ") VALUES (";
                 query += "'" + rentriFIR.Seriale?.Replace("'", "''") + "',";
                 query += rentriFIR.IDSoggetto.ToString() + ",";
-                query += "'" + Convert.ToString(rentriFIR.IDFIR)?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.IDFIR?.Replace("'", "''") + "',";
                 query += rentriFIR.Progressivo.ToString() + ",";
                 query += "'" + rentriFIR.DataRichiesta.ToString() + "',";
-                query += "'" + Convert.ToString(rentriFIR.UtenteRichiesta)?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.UtenteRichiesta?.Replace("'", "''") + "',";
                 query += "'" + rentriFIR.NomeCognomeRichiesta.Trim().Replace("'", "''") + "',";
                 query += "'" + rentriFIR.DenominazioneSoggetto.Trim().Replace("'", "''") + "',";
-                query += "'" + Convert.ToString(rentriFIR.CodiceFiscaleSoggetto)?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.CodiceFiscaleSoggetto?.Replace("'", "''") + "',";
                 query += "'" + rentriFIR.cciaaNome.Trim().Replace("'", "''") + "',";
                 query += rentriFIR.IDMezzo.ToString() + ", ";
                 query += rentriFIR.IDDip.ToString() + ", ";
@@ -1282,9 +1274,9 @@ namespace SolteTra
                 query += rentriFIR.SerieMovimento.ToString() + ", ";
                 query += rentriFIR.AnnoMovimento.ToString() + ", ";
                 query += rentriFIR.Riga.ToString() + ", ";
-                query += "'" + Convert.ToString(rentriFIR.Annullato)?.Replace("'", "''") + "',";
-                query += "'" + Convert.ToString(rentriFIR.Assegnato)?.Replace("'", "''") + "',";
-                query += "'" + Convert.ToString(rentriFIR.Stampato)?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.Annullato?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.Assegnato?.Replace("'", "''") + "',";
+                query += "'" + rentriFIR.Stampato?.Replace("'", "''") + "',";
                 query += "'mivivifir'";
                 query += ")";
                 comando.CommandText = query;
@@ -1376,8 +1368,7 @@ namespace SolteTra
             }
 
             OdbcDataReader dataReader = comando.ExecuteReader();
-            List<RIF_MOVIM> m = new List<RIF_MOVIM>();
-            m = ValorizzaListaDaDataReader<RIF_MOVIM>(ditta, dataReader);
+            List<RIF_MOVIM> m = ValorizzaListaDaDataReader<RIF_MOVIM>(ditta, dataReader);
             dataReader.Close();
             I_Connessione.Close();
             return m;
@@ -1500,9 +1491,8 @@ namespace SolteTra
                                     left join RIF_STATOFISICO s on m.RIFSTATOFIS = s.RIFSTATOFIS
                                     WHERE RIFSERIE={RIFSERIE} and RIF_ANNO = {RIF_ANNO} and RE_PROGRES = {RE_PROGRES}";
             OdbcDataReader dataReader = comando.ExecuteReader();
-            RIF_MOVIM m = new RIF_MOVIM();
 
-            m = ValorizzaOggettoDaDataReader<RIF_MOVIM>(ditta, dataReader);
+            RIF_MOVIM m = ValorizzaOggettoDaDataReader<RIF_MOVIM>(ditta, dataReader);
 
             dataReader.Close();
             I_Connessione.Close();
@@ -1524,8 +1514,7 @@ namespace SolteTra
 										where RE_GUID = ?";
             comando.Parameters.AddWithValue("RE_GUID", transazione ?? string.Empty);
             OdbcDataReader dataReader = comando.ExecuteReader();
-            List<RIF_MOVIM> m = new List<RIF_MOVIM>();
-            m = ValorizzaListaDaDataReader<RIF_MOVIM>(ditta, dataReader);
+            List<RIF_MOVIM> m = ValorizzaListaDaDataReader<RIF_MOVIM>(ditta, dataReader);
             dataReader.Close();
             I_Connessione.Close();
             return m;
@@ -2214,30 +2203,29 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref daAggiornare;
-                query += "UPDATE " + Tabella("RE_UNILOC", x.DITTA) + " SET ";
-                query += "NOME = '" + x.NOME.Replace("'", "''") + "',";
-                query += "LEGALE = '" + x.LEGALE.Replace("'", "''") + "',";
-                query += "INDIR = '" + x.INDIR.Replace("'", "''") + "',";
-                query += "N_CIV = '" + x.N_CIV.Replace("'", "''") + "',";
-                query += "ID_COMU = '" + x.ID_COMU.Replace("'", "''") + "',";
-                query += "ID_PROV = '" + x.ID_PROV.Replace("'", "''") + "',";
-                query += "DT_ISCR = '" + x.DT_ISCR.ToString() + "',";
-                query += "DT_CANC = '" + x.DT_CANC.ToString() + "',";
-                query += "CCIARI = '" + x.CCIARI.Replace("'", "''") + "',";
-                query += "PROG_RI = " + x.PROG_RI.ToString() + ",";
-                query += "CU_AOO = '" + x.CU_AOO.Replace("'", "''") + "',";
-                query += "CUU = '" + x.CUU.Replace("'", "''") + "',";
-                query += "FLG_CR = '" + x.FLG_CR.Replace("'", "''") + "',";
-                query += "FLG_PR = '" + x.FLG_PR.Replace("'", "''") + "',";
-                query += "FLG_RE = '" + x.FLG_RE.Replace("'", "''") + "',";
-                query += "FLG_SM = '" + x.FLG_SM.Replace("'", "''") + "',";
-                query += "FLG_TR = '" + x.FLG_TR.Replace("'", "''") + "',";
-                query += "FLG_IN = '" + x.FLG_IN.Replace("'", "''") + "',";
-                query += "cpccchk = '" + x.cpccchk.Replace("'", "''") + "',";
-                query += "ut_cv = " + x.ut_cv.ToString().Replace(",", ".") + ",";
-                query += "ul_dv = '" + x.ul_dv.ToString() + "' ";
-                query += "WHERE N_ISCRI='" + x.N_ISCRI?.Replace("'", "''") + "'";
+                query += "UPDATE " + Tabella("RE_UNILOC", daAggiornare.DITTA) + " SET ";
+                query += "NOME = '" + daAggiornare.NOME.Replace("'", "''") + "',";
+                query += "LEGALE = '" + daAggiornare.LEGALE.Replace("'", "''") + "',";
+                query += "INDIR = '" + daAggiornare.INDIR.Replace("'", "''") + "',";
+                query += "N_CIV = '" + daAggiornare.N_CIV.Replace("'", "''") + "',";
+                query += "ID_COMU = '" + daAggiornare.ID_COMU.Replace("'", "''") + "',";
+                query += "ID_PROV = '" + daAggiornare.ID_PROV.Replace("'", "''") + "',";
+                query += "DT_ISCR = '" + daAggiornare.DT_ISCR.ToString() + "',";
+                query += "DT_CANC = '" + daAggiornare.DT_CANC.ToString() + "',";
+                query += "CCIARI = '" + daAggiornare.CCIARI.Replace("'", "''") + "',";
+                query += "PROG_RI = " + daAggiornare.PROG_RI.ToString() + ",";
+                query += "CU_AOO = '" + daAggiornare.CU_AOO.Replace("'", "''") + "',";
+                query += "CUU = '" + daAggiornare.CUU.Replace("'", "''") + "',";
+                query += "FLG_CR = '" + daAggiornare.FLG_CR.Replace("'", "''") + "',";
+                query += "FLG_PR = '" + daAggiornare.FLG_PR.Replace("'", "''") + "',";
+                query += "FLG_RE = '" + daAggiornare.FLG_RE.Replace("'", "''") + "',";
+                query += "FLG_SM = '" + daAggiornare.FLG_SM.Replace("'", "''") + "',";
+                query += "FLG_TR = '" + daAggiornare.FLG_TR.Replace("'", "''") + "',";
+                query += "FLG_IN = '" + daAggiornare.FLG_IN.Replace("'", "''") + "',";
+                query += "cpccchk = '" + daAggiornare.cpccchk.Replace("'", "''") + "',";
+                query += "ut_cv = " + daAggiornare.ut_cv.ToString().Replace(",", ".") + ",";
+                query += "ul_dv = '" + daAggiornare.ul_dv.ToString() + "' ";
+                query += "WHERE N_ISCRI='" + daAggiornare.N_ISCRI?.Replace("'", "''") + "'";
                 comando.CommandText = query;
                 comando.ExecuteNonQuery();
                 // Commit the transaction
@@ -2283,8 +2271,7 @@ namespace SolteTra
             try
             {
                 comando.Transaction = transazione;
-                ref var x = ref daInserire;
-                query += "INSERT INTO " + Tabella("RE_UNILOC", x.DITTA) + " (";
+                query += "INSERT INTO " + Tabella("RE_UNILOC", daInserire.DITTA) + " (";
                 query += "N_ISCRI,";
                 query += "NOME,";
                 query += "LEGALE,";
@@ -2308,28 +2295,28 @@ namespace SolteTra
                 query += "ut_cv,";
                 query += "ul_dv";
                 query += ") VALUES (";
-                query += "'" + x.N_ISCRI.Replace("'", "''") + "',";
-                query += "'" + x.NOME.Replace("'", "''") + "',";
-                query += "'" + x.LEGALE.Replace("'", "''") + "',";
-                query += "'" + x.INDIR.Replace("'", "''") + "',";
-                query += "'" + x.N_CIV.Replace("'", "''") + "',";
-                query += "'" + x.ID_COMU.Replace("'", "''") + "',";
-                query += "'" + x.ID_PROV.Replace("'", "''") + "',";
-                query += "'" + x.DT_ISCR.ToString() + "',";
-                query += "'" + x.DT_CANC.ToString() + "',";
-                query += "'" + x.CCIARI.Replace("'", "''") + "',";
-                query += x.PROG_RI.ToString() + ",";
-                query += "'" + x.CU_AOO.Replace("'", "''") + "',";
-                query += "'" + x.CUU.Replace("'", "''") + "',";
-                query += "'" + x.FLG_CR.Replace("'", "''") + "',";
-                query += "'" + x.FLG_PR.Replace("'", "''") + "',";
-                query += "'" + x.FLG_RE.Replace("'", "''") + "',";
-                query += "'" + x.FLG_SM.Replace("'", "''") + "',";
-                query += "'" + x.FLG_TR.Replace("'", "''") + "',";
-                query += "'" + x.FLG_IN.Replace("'", "''") + "',";
-                query += "'" + x.cpccchk.Replace("'", "''") + "',";
-                query += x.ut_cv.ToString().Replace(",", ".") + ",";
-                query += "'" + x.ul_dv.ToString() + "'";
+                query += "'" + daInserire.N_ISCRI.Replace("'", "''") + "',";
+                query += "'" + daInserire.NOME.Replace("'", "''") + "',";
+                query += "'" + daInserire.LEGALE.Replace("'", "''") + "',";
+                query += "'" + daInserire.INDIR.Replace("'", "''") + "',";
+                query += "'" + daInserire.N_CIV.Replace("'", "''") + "',";
+                query += "'" + daInserire.ID_COMU.Replace("'", "''") + "',";
+                query += "'" + daInserire.ID_PROV.Replace("'", "''") + "',";
+                query += "'" + daInserire.DT_ISCR.ToString() + "',";
+                query += "'" + daInserire.DT_CANC.ToString() + "',";
+                query += "'" + daInserire.CCIARI.Replace("'", "''") + "',";
+                query += daInserire.PROG_RI.ToString() + ",";
+                query += "'" + daInserire.CU_AOO.Replace("'", "''") + "',";
+                query += "'" + daInserire.CUU.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_CR.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_PR.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_RE.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_SM.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_TR.Replace("'", "''") + "',";
+                query += "'" + daInserire.FLG_IN.Replace("'", "''") + "',";
+                query += "'" + daInserire.cpccchk.Replace("'", "''") + "',";
+                query += daInserire.ut_cv.ToString().Replace(",", ".") + ",";
+                query += "'" + daInserire.ul_dv.ToString() + "'";
                 query += ")";
                 comando.CommandText = query;
                 comando.ExecuteNonQuery();

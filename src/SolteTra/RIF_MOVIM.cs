@@ -211,7 +211,7 @@ namespace SolteTra
 		{
 			RIF_ANNO = 0;
 			RIFNUMMOV = 0;
-			RIFDATAMOV = DateTime.MinValue; ;
+			RIFDATAMOV = DateTime.MinValue;
 			RIFTIPOMOV = "";
 			RIFCODCER = "";
 			RIFPPROV = 0;
