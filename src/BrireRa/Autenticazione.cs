@@ -134,8 +134,7 @@ namespace BrireRa
 
             var handler = new JsonWebTokenHandler();            
 
-            var jwt = handler.CreateToken(tokenDescriptor);
-            ret = jwt;
+            ret = handler.CreateToken(tokenDescriptor);
 
             return ret;
         }

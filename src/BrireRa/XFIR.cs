@@ -67,10 +67,9 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/?codice_blocco=" + CodiceBlocco;
                 
-                    ModuloXFIRRequest XFIRObj = new ModuloXFIRRequest();
                     // The JSON is passed through the typed model, not forwarded as is. Fields the
                     // model does not declare are dropped.
-                    XFIRObj = JsonConvert.DeserializeObject<ModuloXFIRRequest>(JSON_XFIR);
+                    ModuloXFIRRequest XFIRObj = JsonConvert.DeserializeObject<ModuloXFIRRequest>(JSON_XFIR);
 
                     // Null properties are left out of the body rather than sent as JSON nulls.
                     // Unset optional fields are therefore simply absent.
@@ -304,8 +303,7 @@ namespace BrireRa
                 byte[] base64DecodedBytes = System.Convert.FromBase64String(JSON_Filtri);
                 JSON_Filtri = System.Text.Encoding.UTF8.GetString(base64DecodedBytes);
 
-                ElencoFormulariRequest ElencoFormulariRequestObj = new ElencoFormulariRequest();
-                ElencoFormulariRequestObj = JsonConvert.DeserializeObject<ElencoFormulariRequest>(JSON_Filtri);
+                ElencoFormulariRequest ElencoFormulariRequestObj = JsonConvert.DeserializeObject<ElencoFormulariRequest>(JSON_Filtri);
                 if(ElencoFormulariRequestObj != null)
                 {
                     // Separator is empty before the first parameter and "&" afterwards. The first
@@ -432,8 +430,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/quantita";
                 
-                    QuantitaXFIRRequest QuantitaXFIRRequestObj = new QuantitaXFIRRequest();
-                    QuantitaXFIRRequestObj = JsonConvert.DeserializeObject<QuantitaXFIRRequest>(JSON_Quantita);
+                    QuantitaXFIRRequest QuantitaXFIRRequestObj = JsonConvert.DeserializeObject<QuantitaXFIRRequest>(JSON_Quantita);
 
                     string JsonContent = JsonConvert.SerializeObject(QuantitaXFIRRequestObj, new JsonSerializerSettings
                     {
@@ -486,8 +483,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/trasporto";
                 
-                    DatiTrasportoPartenza DatiTrasportoObj = new DatiTrasportoPartenza();
-                    DatiTrasportoObj = JsonConvert.DeserializeObject<DatiTrasportoPartenza>(JSON_DatiTrasporto);
+                    DatiTrasportoPartenza DatiTrasportoObj = JsonConvert.DeserializeObject<DatiTrasportoPartenza>(JSON_DatiTrasporto);
 
                     string JsonContent = JsonConvert.SerializeObject(DatiTrasportoObj, new JsonSerializerSettings
                     {
@@ -541,8 +537,7 @@ namespace BrireRa
 
                     StatusRitorno = rentri.Interroga(Url, "GET");
 
-                    StampaXFIRResponse XFIRResponse = new StampaXFIRResponse();
-                    XFIRResponse = JsonConvert.DeserializeObject<StampaXFIRResponse>(StatusRitorno);
+                    StampaXFIRResponse XFIRResponse = JsonConvert.DeserializeObject<StampaXFIRResponse>(StatusRitorno);
                     // The content field is base64 and is decoded to raw bytes before writing.
                     byte[] base64DecodedBytes = System.Convert.FromBase64String(XFIRResponse.content);
                     // The folder and the file name are joined as plain strings. The configured
@@ -911,8 +906,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "");
                 
-                    ModuloXFIRRequest XFIRObj = new ModuloXFIRRequest();
-                    XFIRObj = JsonConvert.DeserializeObject<ModuloXFIRRequest>(JSON_XFIR);
+                    ModuloXFIRRequest XFIRObj = JsonConvert.DeserializeObject<ModuloXFIRRequest>(JSON_XFIR);
 
                     string JsonContent = JsonConvert.SerializeObject(XFIRObj, new JsonSerializerSettings
                     {
@@ -1008,8 +1002,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/note-annullamento";
                 
-                    NoteAnnullamentoRequest NoteAnnullamentoObj = new NoteAnnullamentoRequest();
-                    NoteAnnullamentoObj = JsonConvert.DeserializeObject<NoteAnnullamentoRequest>(JSON_Note);
+                    NoteAnnullamentoRequest NoteAnnullamentoObj = JsonConvert.DeserializeObject<NoteAnnullamentoRequest>(JSON_Note);
 
                     string JsonContent = JsonConvert.SerializeObject(NoteAnnullamentoObj, new JsonSerializerSettings
                     {
@@ -1062,8 +1055,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/trasbordo-parziale";
                 
-                    TrasbordoParzialeRequest TrasbordoObj = new TrasbordoParzialeRequest();
-                    TrasbordoObj = JsonConvert.DeserializeObject<TrasbordoParzialeRequest>(JSON_Trasbordo);
+                    TrasbordoParzialeRequest TrasbordoObj = JsonConvert.DeserializeObject<TrasbordoParzialeRequest>(JSON_Trasbordo);
 
                     string JsonContent = JsonConvert.SerializeObject(TrasbordoObj, new JsonSerializerSettings
                     {
@@ -1117,8 +1109,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/trasbordo-totale";
                 
-                    TrasbordoTotaleRequest TrasbordoObj = new TrasbordoTotaleRequest();
-                    TrasbordoObj = JsonConvert.DeserializeObject<TrasbordoTotaleRequest>(JSON_Trasbordo);
+                    TrasbordoTotaleRequest TrasbordoObj = JsonConvert.DeserializeObject<TrasbordoTotaleRequest>(JSON_Trasbordo);
 
                     string JsonContent = JsonConvert.SerializeObject(TrasbordoObj, new JsonSerializerSettings
                     {
@@ -1170,8 +1161,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/sosta-tecnica";
                 
-                    SostaTecnicaRequest SostaTecnicaObj = new SostaTecnicaRequest();
-                    SostaTecnicaObj = JsonConvert.DeserializeObject<SostaTecnicaRequest>(JSON_SostaTecnica);
+                    SostaTecnicaRequest SostaTecnicaObj = JsonConvert.DeserializeObject<SostaTecnicaRequest>(JSON_SostaTecnica);
 
                     string JsonContent = JsonConvert.SerializeObject(SostaTecnicaObj, new JsonSerializerSettings
                     {
@@ -1223,8 +1213,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/destinatario";
                 
-                    Destinatario DestinatarioObj = new Destinatario();
-                    DestinatarioObj = JsonConvert.DeserializeObject<Destinatario>(JSON_Destinatario);
+                    Destinatario DestinatarioObj = JsonConvert.DeserializeObject<Destinatario>(JSON_Destinatario);
 
                     string JsonContent = JsonConvert.SerializeObject(DestinatarioObj, new JsonSerializerSettings
                     {
@@ -1276,8 +1265,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/" + NumeroXFIR.Replace(" ", "") + "/annotazione";
                 
-                    AnnotazioneRequest AnnotazioneObj = new AnnotazioneRequest();
-                    AnnotazioneObj = JsonConvert.DeserializeObject<AnnotazioneRequest>(JSON_Note);
+                    AnnotazioneRequest AnnotazioneObj = JsonConvert.DeserializeObject<AnnotazioneRequest>(JSON_Note);
 
                     string JsonContent = JsonConvert.SerializeObject(AnnotazioneObj, new JsonSerializerSettings
                     {
@@ -1347,8 +1335,7 @@ namespace BrireRa
                         Url += "?num_iscr_sito_produttore=" + NumeroIscrizioneSitoProduttore;
                     }
                 
-                    ModuloTrasmissioneXFIRRequest XFIRObj = new ModuloTrasmissioneXFIRRequest();
-                    XFIRObj = JsonConvert.DeserializeObject<ModuloTrasmissioneXFIRRequest>(JSON_TrasmissioneXFIR);
+                    ModuloTrasmissioneXFIRRequest XFIRObj = JsonConvert.DeserializeObject<ModuloTrasmissioneXFIRRequest>(JSON_TrasmissioneXFIR);
 
                     string JsonContent = JsonConvert.SerializeObject(XFIRObj, new JsonSerializerSettings
                     {
@@ -1478,8 +1465,7 @@ namespace BrireRa
                 byte[] base64DecodedBytes = System.Convert.FromBase64String(JSON_Filtri);
                 JSON_Filtri = System.Text.Encoding.UTF8.GetString(base64DecodedBytes);
 
-                TrasmissioniEffettuateRequest TrasmissioniEffettuateRequestObj = new TrasmissioniEffettuateRequest();
-                TrasmissioniEffettuateRequestObj = JsonConvert.DeserializeObject<TrasmissioniEffettuateRequest>(JSON_Filtri);
+                TrasmissioniEffettuateRequest TrasmissioniEffettuateRequestObj = JsonConvert.DeserializeObject<TrasmissioniEffettuateRequest>(JSON_Filtri);
                 if(TrasmissioniEffettuateRequestObj != null)
                 {
                     if(TrasmissioniEffettuateRequestObj.codice_eer != "")
@@ -1665,8 +1651,7 @@ namespace BrireRa
 
                     String Url = rentri.EndPointRoot + "formulari/" + rentri.DittaRifi.RENTRI_API_VER + "/trasmissioni/" + TipoTrasmissione + "/" + NumeroIscrizioneSito + "/" + NumeroXFIR.Replace(" ", "") + "/estrai";
                 
-                    EstraiXFIRRequest EstraiXFIRRequestObj = new EstraiXFIRRequest();
-                    EstraiXFIRRequestObj = JsonConvert.DeserializeObject<EstraiXFIRRequest>(JSON_XFIR);
+                    EstraiXFIRRequest EstraiXFIRRequestObj = JsonConvert.DeserializeObject<EstraiXFIRRequest>(JSON_XFIR);
 
                     string JsonContent = JsonConvert.SerializeObject(EstraiXFIRRequestObj, new JsonSerializerSettings
                     {

@@ -139,10 +139,10 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                     this.numero_registrazione = new RiferimentoOperazione();
                     // The RE_PROGRES check runs for every cancellation, while the non-cancellation
                     // branch checks it only when perInvioMovimenti is true.
-                    this.numero_registrazione.progressivo = (long)m.RE_PROGRES;
+                    this.numero_registrazione.progressivo = m.RE_PROGRES;
                     if (m.RE_PROGRES == 0)
                         s += "esiste un movimento con RE_PROGRES non valorizzato. \n";
-                    this.numero_registrazione.anno = (int)m.RIF_ANNO;
+                    this.numero_registrazione.anno = m.RIF_ANNO;
                     if (m.RIF_ANNO < 1980 || m.RIF_ANNO > 2050) s += $"movimento {m.RIFNUMMOV} con anno non valido. \n";
 
                     // The date comes from RIFDATAMOV and the time of day from DATA_CRE. RIFDATAMOV
@@ -150,9 +150,9 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                     // than replaced: 2024-03-05 00:00 plus 14:30:10 gives 2024-03-05 14:30:10
                     // local.
                     DateTime dataMovimento = m.RIFDATAMOV;
-                    dataMovimento = dataMovimento.AddHours((double)m.DATA_CRE.Hour);
-                    dataMovimento = dataMovimento.AddMinutes((double)m.DATA_CRE.Minute);
-                    dataMovimento = dataMovimento.AddSeconds((double)m.DATA_CRE.Second);
+                    dataMovimento = dataMovimento.AddHours(m.DATA_CRE.Hour);
+                    dataMovimento = dataMovimento.AddMinutes(m.DATA_CRE.Minute);
+                    dataMovimento = dataMovimento.AddSeconds(m.DATA_CRE.Second);
                     // The local time is converted to UTC before formatting, so the "o" string
                     // carries the UTC instant.
                     dataMovimento = dataMovimento.ToUniversalTime();
@@ -162,8 +162,8 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                     if (this.data_ora_registrazione.StartsWith("0001-01-01T")) s += $"movimento {m.RIFNUMMOV} con data non valida. \n";
 
                     this.numero_registrazione_annullata = new RiferimentoOperazione();
-                    this.numero_registrazione_annullata.progressivo = (long)m.RE_MOVRE;
-                    this.numero_registrazione_annullata.anno = (int)m.RE_ANNO;
+                    this.numero_registrazione_annullata.progressivo = m.RE_MOVRE;
+                    this.numero_registrazione_annullata.anno = m.RE_ANNO;
                     // Notes are cut to 500 characters. A null MOV_NOTE would throw here, so it is
                     // expected non-null.
                     this.annotazioni = m.MOV_NOTE.Length > 500 ? m.MOV_NOTE.Substring(0, 500) : m.MOV_NOTE;
@@ -188,9 +188,9 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                     if (m.RIF_ANNO < 1980 || m.RIF_ANNO > 2050)
                         s += $"movimento {m.RIFNUMMOV} con anno non valido. \n";
                     DateTime dataMovimento = m.RIFDATAMOV;
-                    dataMovimento = dataMovimento.AddHours((double)m.DATA_CRE.Hour);
-                    dataMovimento = dataMovimento.AddMinutes((double)m.DATA_CRE.Minute);
-                    dataMovimento = dataMovimento.AddSeconds((double)m.DATA_CRE.Second);
+                    dataMovimento = dataMovimento.AddHours(m.DATA_CRE.Hour);
+                    dataMovimento = dataMovimento.AddMinutes(m.DATA_CRE.Minute);
+                    dataMovimento = dataMovimento.AddSeconds(m.DATA_CRE.Second);
                     dataMovimento = dataMovimento.ToUniversalTime();
                     riferimenti.data_ora_registrazione = dataMovimento.ToString("o");
                     if (riferimenti.data_ora_registrazione.StartsWith("0001-01-01T"))
@@ -251,8 +251,8 @@ namespace BrireRa.Classi.Rentri.ModelliAPI
                     if (m.RE_TIPO == "R")
                     {
                         riferimenti.numero_registrazione_rettifica = new RiferimentoOperazione();
-                        riferimenti.numero_registrazione_rettifica.progressivo = (long)m.RE_MOVRE;
-                        riferimenti.numero_registrazione_rettifica.anno = (int)m.RE_ANNO;
+                        riferimenti.numero_registrazione_rettifica.progressivo = m.RE_MOVRE;
+                        riferimenti.numero_registrazione_rettifica.anno = m.RE_ANNO;
                         riferimenti.numero_registrazione_rettifica.data = perInvioMovimenti ? null : dataMovimentoRettificato; //Il DATETIME su rif_movim non ha senso
                     }
                     // The correction reference is invalid if its progressive number is 0 or its
