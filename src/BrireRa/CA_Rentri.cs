@@ -405,17 +405,16 @@ namespace BrireRa
                     // This removes every "OK|" in the text, not only the prefix, which matters if
                     // the response body itself contains that sequence.
                     Response = Response.Replace("OK|","");
-                    CARentriInformazioniBoardingResponse riposta = JsonConvert.DeserializeObject<CARentriInformazioniBoardingResponse>(Response);
+                    CARentriInformazioniBoardingResponse risposta = JsonConvert.DeserializeObject<CARentriInformazioniBoardingResponse>(Response);
                  
                     byte[] JSONparameters = Convert.FromBase64String(JSON_Credenziali);                    
                     JSON_Credenziali = Encoding.UTF8.GetString(JSONparameters);
 
                     string url = rentri.EndPointRoot + "ca-rentri/" + rentri.DittaRifi.RENTRI_API_VER + "/credentials";                    
-                    CARentriCreaCredenzialiRequest req = new CARentriCreaCredenzialiRequest();
-                    req = JsonConvert.DeserializeObject<CARentriCreaCredenzialiRequest>(JSON_Credenziali);                    
+                    CARentriCreaCredenzialiRequest req = JsonConvert.DeserializeObject<CARentriCreaCredenzialiRequest>(JSON_Credenziali);                    
                     // The boarding token from the previous response overrides any value sent in
                     // the caller's JSON.
-                    req.boarding_token = riposta.token;                    
+                    req.boarding_token = risposta.token;                    
                     string jsonString = JsonConvert.SerializeObject(req, new JsonSerializerSettings
                     {
                         NullValueHandling = NullValueHandling.Ignore

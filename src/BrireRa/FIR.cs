@@ -566,7 +566,7 @@ namespace BrireRa
         {
             Classi.Rentri.ModelliAPI.FirVidimato fir = new Classi.Rentri.ModelliAPI.FirVidimato();
             List<Classi.Rentri.ModelliAPI.FirVidimato> ListaFIR = new List<Classi.Rentri.ModelliAPI.FirVidimato>();
-            string[] Temp;
+            string[] PartiNumero;
             string IDFIR = "";
             int Progressivo = 0;
 
@@ -574,16 +574,16 @@ namespace BrireRa
 
 
 
-            // The number must hold a space. Temp[1] throws when it is missing, and a non-numeric
+            // The number must hold a space. PartiNumero[1] throws when it is missing, and a non-numeric
             // progressive throws in ToInt32.
-            Temp = NumeroFIR.Split(' ');
+            PartiNumero = NumeroFIR.Split(' ');
 
-            IDFIR = Temp[0];
-            Progressivo = Convert.ToInt32(Temp[1]);
+            IDFIR = PartiNumero[0];
+            Progressivo = Convert.ToInt32(PartiNumero[1]);
 
             // Using the same progressive as both start and end asks for exactly one form. The
             // first element of the result is taken.
-            ListaFIR = ElencoFIRVidimatiList(Temp[0], Progressivo, Progressivo);
+            ListaFIR = ElencoFIRVidimatiList(PartiNumero[0], Progressivo, Progressivo);
             if (ListaFIR != null && ListaFIR.Count != 0)
             {
                 fir = ListaFIR[0];
@@ -758,11 +758,10 @@ namespace BrireRa
             if (numeroFIR != "" && numeroFIR.Contains("ERR") == false)
             {
                 SolteTra.RENTRIFIR_GENERATI firSave = new SolteTra.RENTRIFIR_GENERATI();
-                Classi.Rentri.ModelliAPI.FirVidimato firVid = new Classi.Rentri.ModelliAPI.FirVidimato();
 
                 // LeggiFIR expects "BLOCK PROGRESSIVE". A number without a space throws, and
                 // nothing here catches it.
-                firVid = LeggiFIR(numeroFIR);
+                Classi.Rentri.ModelliAPI.FirVidimato firVid = LeggiFIR(numeroFIR);
 
                 Classi.Common.Funzioni.ScriviLog("firVid valido", "S");
                 if (firVid != null)
@@ -1069,7 +1068,7 @@ namespace BrireRa
                         // --------
                         // Controllo per caso in cui debba ottenere un FIR da una richiesta
                         // già avvenuta ma da recuto
-                        string NMro = "";
+                        string SerialeAttivo = "";
 
                         sqlMov = "";
                         Esito = "Controllo se nei FIR generati l'ultimo che trovo corrispondente a Anno/Num/Riga è annullato oppure no";
@@ -1107,7 +1106,7 @@ namespace BrireRa
                                     if (ir["Annullato"].ToString() == "N")
                                     {
                                         Crea = false;
-                                        NMro = ir["Seriale"].ToString().Trim();
+                                        SerialeAttivo = ir["Seriale"].ToString().Trim();
                                     }
                                 }
                             }
@@ -1122,9 +1121,9 @@ namespace BrireRa
                             // same source row, or when the row has no such record. A different
                             // active number on the same row stops processing with an ERR result,
                             // so one source row never points at two live forms.
-                            if (NumeroFIR != NMro)
+                            if (NumeroFIR != SerialeAttivo)
                             {
-                                if (NMro == "")
+                                if (SerialeAttivo == "")
                                 {
                                     Crea = false;
                                 }
@@ -1144,10 +1143,10 @@ namespace BrireRa
                             // With no number given, the last non-cancelled form already recorded
                             // for this source row is reused. This avoids stamping a second form
                             // for a row that already has one.
-                            if (NMro != "")
+                            if (SerialeAttivo != "")
                             {
                                 Crea = false;
-                                NumeroFIR = NMro;
+                                NumeroFIR = SerialeAttivo;
                             }
                         }
                     }
@@ -1230,9 +1229,9 @@ namespace BrireRa
 
                         if (NumeroFIR.Contains("ERR|") == false)
                         {
-                            string[] tmmp = NumeroFIR.Split(' ');
+                            string[] PartiNumeroFIR = NumeroFIR.Split(' ');
                             string DaEvadere = "SS";
-                            if (tmmp[0] != "")
+                            if (PartiNumeroFIR[0] != "")
                             {
                                 ModFIR = new Classi.Rentri.ModelliAPI.ModuloFIR();
 
@@ -1534,20 +1533,20 @@ namespace BrireRa
                                             // so the suffix is ic+1 only for ic > 0.
                                             for (int ic = 0; ic < 4; ic++)
                                             {
-                                                string tMP = "SOGGINTER";
+                                                string ColonnaIntermediario = "SOGGINTER";
                                                 if (ic > 0)
                                                 {
-                                                    tMP = tMP + (ic + 1).ToString();
+                                                    ColonnaIntermediario = ColonnaIntermediario + (ic + 1).ToString();
                                                 }
 
                                                 // A DBNull or zero code skips the slot. A lookup
                                                 // error is logged, and the form still goes ahead
                                                 // without that intermediary.
-                                                if (drChiInte[tMP] != DBNull.Value && Convert.ToInt32(drChiInte[tMP]) != 0)
+                                                if (drChiInte[ColonnaIntermediario] != DBNull.Value && Convert.ToInt32(drChiInte[ColonnaIntermediario]) != 0)
                                                 {
                                                     DataTable dtInter = new DataTable();
                                                     cm.CommandText = "SELECT COALESCE(RIFDENOMI,'') AS RIFDENOMI, COALESCE(RIFSOGGCODFIS, '') AS RIFSOGGCODFIS, COALESCE(RIFISCRALBO, '') AS RIFISCRALBO  FROM RIF_SOGGETTI" + I_Ditta + " WHERE RIFTIPOSOGG='I' AND RIFSOGGETTO=?";
-                                                    ImpostaParametri(drChiInte[tMP]?.ToString());
+                                                    ImpostaParametri(drChiInte[ColonnaIntermediario]?.ToString());
                                                     da.SelectCommand = cm;
                                                     try
                                                     {
@@ -1556,7 +1555,7 @@ namespace BrireRa
                                                     catch (Exception ex)
                                                     {
                                                         dtInter = null;
-                                                        Classi.Common.Funzioni.ScriviLog("Intermediario " + drChiInte[tMP]?.ToString() + " non trovato", "S");
+                                                        Classi.Common.Funzioni.ScriviLog("Intermediario " + drChiInte[ColonnaIntermediario]?.ToString() + " non trovato", "S");
                                                     }
 
                                                     if (dtInter != null && dtInter.Rows.Count > 0)
@@ -1944,32 +1943,32 @@ namespace BrireRa
                                             // ic+1, as in the service-call branch.
                                             for (int ic = 0; ic < 4; ic++)
                                             {
-                                                string Inter = "";
-                                                string IntTck = "";
+                                                string SuffissoIntermediario = "";
+                                                string ColonnaIntermediario = "";
                                                 dtInte = new DataTable();
                                                 if (ic > 0)
                                                 {
-                                                    Inter = (ic + 1).ToString();
+                                                    SuffissoIntermediario = (ic + 1).ToString();
                                                 }
 
-                                                int Intm;
+                                                int CodiceIntermediario;
                                                 try
                                                 {
-                                                    IntTck = "RIFINTERM" + Inter;
+                                                    ColonnaIntermediario = "RIFINTERM" + SuffissoIntermediario;
                                                     // A missing column or a non-numeric value gives 0,
                                                     // and that slot is skipped instead of stopping the
                                                     // whole form.
-                                                    Intm = Convert.ToInt32(dr["RIFINTERM" + Inter]);
+                                                    CodiceIntermediario = Convert.ToInt32(dr["RIFINTERM" + SuffissoIntermediario]);
                                                 }
                                                 catch
                                                 {
-                                                    Intm = 0;
+                                                    CodiceIntermediario = 0;
                                                 }
 
-                                                if (Intm > 0)
+                                                if (CodiceIntermediario > 0)
                                                 {
                                                     cm.CommandText = "SELECT COALESCE(RIFDENOMI,'') AS RIFDENOMI, COALESCE(RIFSOGGCODFIS, '') AS RIFSOGGCODFIS, COALESCE(RIFISCRALBO, '') AS RIFISCRALBO  FROM RIF_SOGGETTI" + I_Ditta + " WHERE RIFTIPOSOGG='I' AND RIFSOGGETTO=?";
-                                                    ImpostaParametri(dr[IntTck].ToString());
+                                                    ImpostaParametri(dr[ColonnaIntermediario].ToString());
                                                     da.SelectCommand = cm;
                                                     da.Fill(dtInte);
                                                     if (dtInte != null && dtInte.Rows.Count > 0)
@@ -2565,21 +2564,21 @@ namespace BrireRa
                                 }
 
                                 // The number is expected in the form "BLOCK PROGRESSIVE", with one
-                                // space. FF[1] throws when there is no space.
+                                // space. PartiNumero[1] throws when there is no space.
                                 if (I_PathPDF != "" && NumeroFIR != "")
                                 {
                                     Classi.Rentri.ModelliAPI.ModelloFIR ModRep = new Classi.Rentri.ModelliAPI.ModelloFIR();
 
                                     Esito = "Generazione PDF";
 
-                                    string[] FF = NumeroFIR.Split(' ');
+                                    string[] PartiNumero = NumeroFIR.Split(' ');
 
-                                    int Pro = Convert.ToInt32(FF[1]);
-                                    IDFIR = FF[0];
+                                    int ProgressivoFIR = Convert.ToInt32(PartiNumero[1]);
+                                    IDFIR = PartiNumero[0];
 
                                     // ModelloFIRObj never returns null; it returns an empty object
                                     // when it fails, which the empty content below tells apart.
-                                    ModRep = ModelloFIRObj(IDFIR, Pro);
+                                    ModRep = ModelloFIRObj(IDFIR, ProgressivoFIR);
 
                                     if (ModRep != null && !string.IsNullOrEmpty(ModRep.content))
                                     {
@@ -2600,14 +2599,14 @@ namespace BrireRa
                                             sw.Write(JSON);
                                         }
 
-                                        string JSON1 = JsonConvert.SerializeObject(ModFIR);
+                                        string JSONFir = JsonConvert.SerializeObject(ModFIR);
                                         if (File.Exists(I_PathPDF + "Fir_" + NumeroFIR.Replace(" ", "_") + ".JSON") == true)
                                         {
                                             File.Delete(I_PathPDF + "Fir_" + NumeroFIR.Replace(" ", "_") + ".JSON");
                                         }
                                         using (StreamWriter sw = new StreamWriter(I_PathPDF + "Fir_" + NumeroFIR.Replace(" ", "_") + ".JSON", false))
                                         {
-                                            sw.Write(JSON1);
+                                            sw.Write(JSONFir);
                                         }
 
                                         // Chiami il gestore del PDF Rentri
@@ -2675,11 +2674,10 @@ namespace BrireRa
         {
             string ritorno = "";
 
-            List<Classi.Rentri.ModelliAPI.Blocco> blocchi = new List<Classi.Rentri.ModelliAPI.Blocco>();
 
             // Blocks come from the registry using the company VAT number and include cancelled
             // ones. Each one is saved locally.
-            blocchi = ElencoBlocchiList(rentri.Ditta.PIVA.Trim(), "", "", "");
+            List<Classi.Rentri.ModelliAPI.Blocco> blocchi = ElencoBlocchiList(rentri.Ditta.PIVA.Trim(), "", "", "");
 
             try
             {
@@ -2725,7 +2723,7 @@ namespace BrireRa
         public string AnnullaFIRDaGESP(string NumeroFIR)
         {
             string esito = "";
-            string[] PStrg;
+            string[] PartiNumero;
             string IDFIR = "";
             int Progressivo = 0;
 
@@ -2733,12 +2731,12 @@ namespace BrireRa
             {
                 if (NumeroFIR.Trim() != "")
                 {
-                    // The number must be "BLOCK PROGRESSIVE", otherwise PStrg[1] throws.
-                    PStrg = NumeroFIR.Split(' ');
-                    IDFIR = PStrg[0];
-                    Progressivo = Convert.ToInt32(PStrg[1]);
+                    // The number must be "BLOCK PROGRESSIVE", otherwise PartiNumero[1] throws.
+                    PartiNumero = NumeroFIR.Split(' ');
+                    IDFIR = PartiNumero[0];
+                    Progressivo = Convert.ToInt32(PartiNumero[1]);
 
-                    //  PStrg = IDFIR e Progressivo
+                    //  PartiNumero = IDFIR e Progressivo
                     esito = AnnullaFIR(IDFIR, Progressivo);
 
                     // The local record is marked cancelled only after the registry has accepted

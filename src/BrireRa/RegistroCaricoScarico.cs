@@ -1393,17 +1393,17 @@ namespace BrireRa
                                 string percorsoFile = Path.Combine(rentri.DittaRifi.RENTRI_PATH_PDF.Trim(), nomeFile);
                                 // The "reg:Items" tag is removed from the text before saving; the
                                 // signed copy below is written from the signed document.
-                                string percorsoFileModificato = Funzioni.RemoveTag(xml.OuterXml, "reg:Items");
-                                File.WriteAllText(percorsoFile, percorsoFileModificato);
+                                string xmlModificato = Funzioni.RemoveTag(xml.OuterXml, "reg:Items");
+                                File.WriteAllText(percorsoFile, xmlModificato);
 
                                 esito = "OK|xml salvato qui: " + percorsoFile;
 
                                 rentri.FirmaXML(xml);
-                                string nomeFile2 = NomeFileRegistro(codiceRegistro, true);
-                                string percorsoFile2 = Path.Combine(rentri.DittaRifi.RENTRI_PATH_PDF.Trim(), nomeFile2);
-                                File.WriteAllText(percorsoFile2, xml.OuterXml);
+                                string nomeFileFirmato = NomeFileRegistro(codiceRegistro, true);
+                                string percorsoFileFirmato = Path.Combine(rentri.DittaRifi.RENTRI_PATH_PDF.Trim(), nomeFileFirmato);
+                                File.WriteAllText(percorsoFileFirmato, xml.OuterXml);
 
-                                esito = "OK|xml salvato qui: " + percorsoFile2;
+                                esito = "OK|xml salvato qui: " + percorsoFileFirmato;
                             }
                         }
                         else

@@ -44,7 +44,7 @@ public class Rentri
 
     public string InizializzaDLL(string CodDitta, string StringaConnessione)
     {
-	    var erro = "";
+	    var errore = "";
 	    var PIVA = "";
 	    var P12 = "";
 	    var PWD = "";
@@ -62,8 +62,8 @@ public class Rentri
 			    // thrown.
 			    if (string.IsNullOrEmpty(DittaRifi.RENTRI_PASSWORD) || string.IsNullOrEmpty(DittaRifi.RENTRI_PATH_P12) || string.IsNullOrEmpty(DittaRifi.RENTRI_PATH_PDF))
 			    {
-				    erro = "Configurazione RENTRI incompleta in Ditta > Rifiuti";
-				    Funzioni.ScriviLog(erro, "S");
+				    errore = "Configurazione RENTRI incompleta in Ditta > Rifiuti";
+				    Funzioni.ScriviLog(errore, "S");
                 }
 			    else
 			    {
@@ -98,20 +98,20 @@ public class Rentri
 		    }
 		    else
 		    {
-			    erro = "Specificare la PARTITA IVA in anagrafica Ditta";
-		        Funzioni.ScriviLog(erro, "S");
+			    errore = "Specificare la PARTITA IVA in anagrafica Ditta";
+		        Funzioni.ScriviLog(errore, "S");
 		    }
 		    
 	    }
 	    catch (Exception ex)
 	    {
-		    erro = "ERR|" + ex.Message;
+		    errore = "ERR|" + ex.Message;
 	        Funzioni.ScriviLog(ex.Message, "S");
 	    }
 
 	    // An empty string means success; failures return either a plain message or one prefixed
 	    // with "ERR|".
-	    return erro;
+	    return errore;
     }
 
     /// <summary>
@@ -273,9 +273,8 @@ public class Rentri
 	{
 		var json = ElencoUnitaLocali();
         
-		var unitalocaliList = new List<UnitaLocale>();
 		// A "null" JSON body yields an empty list rather than null.
-		unitalocaliList = JsonConvert.DeserializeObject<List<UnitaLocale>>(json) ?? new List<UnitaLocale>();
+		var unitalocaliList = JsonConvert.DeserializeObject<List<UnitaLocale>>(json) ?? new List<UnitaLocale>();
 		return unitalocaliList;
 	}
 
@@ -325,8 +324,6 @@ public class Rentri
 	public List<SoggettoDelegato> ElencoSoggettiDelegatiList()
 	{
 		var res = "";
-		var requestUri = EndPointRoot + "anagrafiche/v1.0" + "/soggetto-delegato";
-
 
 		List<SoggettoDelegato> soggDeleList = new List<SoggettoDelegato>();
 		try

@@ -51,9 +51,9 @@ namespace BrireRa.Classi.Common
         /// Sets the time from an HHMM integer on the date of the input, dropping its original time,
         /// e.g. 1430 gives 14:30.
         /// </summary>
-        public static DateTime PortaOreDentro(DateTime dataDaModicare, int oraCodePainter)
+        public static DateTime PortaOreDentro(DateTime dataDaModificare, int oraCodePainter)
         {
-            DateTime newData = new DateTime(dataDaModicare.Year, dataDaModicare.Month, dataDaModicare.Day, 0, 0, 0);
+            DateTime newData = new DateTime(dataDaModificare.Year, dataDaModificare.Month, dataDaModificare.Day, 0, 0, 0);
 
             double ore = oraCodePainter;
             // 1430 / 100 = 14.3, truncated to 14 hours; minutes = 1430 - 1400 = 30.
