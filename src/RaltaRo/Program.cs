@@ -65,25 +65,25 @@ namespace RaltaRo
         /// </summary>
         /// <param name="args">L'elenco dei parametri di ingresso:
         ///  args[0] funzione
-        ///  args[1] Stringa connessione
-        ///  args[2] xml di ingresso
+        ///  args[1] ditta
+        ///  args[2] Stringa connessione
         /// </param>
-        /// <returns>xml di uscita</returns>
+        /// <returns>la risposta</returns>
         private static string ElaboraRichiesta(string[] args)
         {
             // The default is an empty string, which unknown codes return. Branches whose call
             // throws and is caught return "ER|" and the message.
-            string xmlOut = "";
+            string risposta = "";
 
             // The first three arguments are always read. Fewer than three throws
             // IndexOutOfRangeException, which nothing here catches, so the process ends without a
             // reply.
             string iFunzione = args[0];
-            string iStringaConnessione = args[1];
-            string iXmlIn = args[2];
+            string iDitta = args[1];
+            string iStringaConnessione = args[2];
             BrireRa.Classi.Common.Funzioni.ScriviLog(iFunzione, "S");
-            // The whole input text is logged, so the log grows with the size of each request.
-            BrireRa.Classi.Common.Funzioni.ScriviLog(iXmlIn, "S");
+            // The ODBC string is logged as it is passed.
+            BrireRa.Classi.Common.Funzioni.ScriviLog(iStringaConnessione, "S");
 
 
             // The first character selects the family. An empty function code throws here, because
@@ -95,14 +95,14 @@ namespace RaltaRo
                     // is checked, so an unknown second letter still runs InizializzaDLL.
                     BrireRa.FIR cFIRInstance = new BrireRa.FIR();
 
-                    cFIRInstance.InizializzaDLL(iStringaConnessione, iXmlIn);
+                    cFIRInstance.InizializzaDLL(iDitta, iStringaConnessione);
                     // Only the second character is compared. For example, "FB" and "FBXYZ" both
                     // list the blocks, and a one-letter "F" throws here.
                     switch (iFunzione.Substring(1, 1))
                     {
                         case "B": // richiesta dell'elenco dei blocchi
                             BrireRa.Classi.Common.Funzioni.ScriviLog("Lista blocchi", "S");
-                            xmlOut = cFIRInstance.LeggiElencoBlocchiVirtualiDaGeSp();
+                            risposta = cFIRInstance.LeggiElencoBlocchiVirtualiDaGeSp();
                             break;
 
                         // This needs args[3] to args[8], nine arguments in all. Missing ones are
@@ -110,57 +110,57 @@ namespace RaltaRo
                         case "G":
                             try
                             {
-                                string ministro = args[3];
-                                string numeroFir = args[4];
-                                string data = args[5];
-                                string tipologia = args[6];
-                                string destinatario = args[7];
-                                string _1componente_quantita = args[8];
+                                string idFir = args[3];
+                                string anno = args[4];
+                                string numero = args[5];
+                                string parametro = args[6];
+                                string origine = args[7];
+                                string numeroFir = args[8];
 
                                 // The caller passes the literal text "NULL" for an absent value,
                                 // because an empty console argument is hard to pass. Each field
                                 // becomes an empty string before it is sent on.
-                                if (ministro == "NULL")
+                                if (idFir == "NULL")
                                 {
-                                    ministro = "";
+                                    idFir = "";
                                 }
+                                if (anno == "NULL")
+                                {
+                                    anno = "";
+                                }
+
+                                if (numero == "NULL")
+                                {
+                                    numero = "";
+                                }
+
+                                if (parametro == "NULL")
+                                {
+                                    parametro = "";
+                                }
+
+                                if (origine == "NULL")
+                                {
+                                    origine = "";
+                                }
+
                                 if (numeroFir == "NULL")
                                 {
                                     numeroFir = "";
                                 }
 
-                                if (data == "NULL")
-                                {
-                                    data = "";
-                                }
-
-                                if (tipologia == "NULL")
-                                {
-                                    tipologia = "";
-                                }
-
-                                if (destinatario == "NULL")
-                                {
-                                    destinatario = "";
-                                }
-
-                                if (_1componente_quantita == "NULL")
-                                {
-                                    _1componente_quantita = "";
-                                }
-
 
                                 // Logged after the "NULL" mapping, so empty fields show as blanks
                                 // between the commas.
-                                BrireRa.Classi.Common.Funzioni.ScriviLog("Genera FIR: " + ministro + ", " + numeroFir + ", " + data + ", " + tipologia + ", " + destinatario + ", " + _1componente_quantita, "S");
-                                xmlOut = cFIRInstance.GeneraFIRDaGESP(ministro, numeroFir, data, tipologia, destinatario, _1componente_quantita);
+                                BrireRa.Classi.Common.Funzioni.ScriviLog("Genera FIR: " + idFir + ", " + anno + ", " + numero + ", " + parametro + ", " + origine + ", " + numeroFir, "S");
+                                risposta = cFIRInstance.GeneraFIRDaGESP(idFir, anno, numero, parametro, origine, numeroFir);
                             }
                             catch (Exception ex)
                             {
                                 // The message is logged and answered, so the caller sees the
                                 // failure.
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
@@ -168,16 +168,16 @@ namespace RaltaRo
                             // args[3] is read outside any try. A missing id throws out of
                             // ElaboraRichiesta and nothing is printed.
                             BrireRa.Classi.Common.Funzioni.ScriviLog("Annulla FIR: " + args[3], "S");
-                            string strIDfir = args[3];
-                            xmlOut = cFIRInstance.AnnullaFIRDaGESP(strIDfir);
+                            string numeroFirDaAnnullare = args[3];
+                            risposta = cFIRInstance.AnnullaFIRDaGESP(numeroFirDaAnnullare);
                             break;
 
                         case "C": // richiesta per caricare cartaceo
-                            // As with "X", there is no try here, so a missing block id ends the
+                            // As with "X", there is no try here, so a missing FIR number ends the
                             // process.
                             BrireRa.Classi.Common.Funzioni.ScriviLog("Carica cartaceo: " + args[3], "S");
-                            string idBlocco = args[3];
-                            xmlOut = cFIRInstance.CaricaCartaceoDaGESP(idBlocco);
+                            string numeroFirCartaceo = args[3];
+                            risposta = cFIRInstance.CaricaCartaceoDaGESP(numeroFirCartaceo);
                             break;
 
                         default:
@@ -193,78 +193,78 @@ namespace RaltaRo
                             // Each case builds and initialises its own RegistroCaricoScarico, so
                             // no state carries over between functions.
                             BrireRa.RegistroCaricoScarico cRiceveDatiDaUl = new BrireRa.RegistroCaricoScarico();
-                            cRiceveDatiDaUl.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cRiceveDatiDaUl.InizializzaDLL(iDitta, iStringaConnessione);
 
-                            xmlOut = cRiceveDatiDaUl.RiceviESalvaUnitàLocali();
+                            risposta = cRiceveDatiDaUl.RiceviESalvaUnitàLocali();
                             break;
 
                         case "RSR": // salva registri nel db
                             BrireRa.RegistroCaricoScarico cSalvaRegistriDb = new BrireRa.RegistroCaricoScarico();
-                            cSalvaRegistriDb.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cSalvaRegistriDb.InizializzaDLL(iDitta, iStringaConnessione);
 
-                            xmlOut = cSalvaRegistriDb.SalvaRegistriUnitàLocaleInDB(args[3]);
+                            risposta = cSalvaRegistriDb.SalvaRegistriUnitàLocaleInDB(args[3]);
                             break;
 
                         case "RIR": // invio registro di carico scarico
                             BrireRa.RegistroCaricoScarico cInvioRegistro = new BrireRa.RegistroCaricoScarico();
-                            cInvioRegistro.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cInvioRegistro.InizializzaDLL(iDitta, iStringaConnessione);
                             // Convert.ToInt32 throws FormatException on non-numeric text, and
                             // there is no try in this family, so bad numbers end the process.
-                            xmlOut = cInvioRegistro.InviaRegistroDb(Convert.ToInt32(args[3]));
+                            risposta = cInvioRegistro.InviaRegistroDb(Convert.ToInt32(args[3]));
                             break;
 
                         case "RIM":// invio movimenti carico scarico
                             BrireRa.RegistroCaricoScarico cInvioMovimenti = new BrireRa.RegistroCaricoScarico();
-                            cInvioMovimenti.InizializzaDLL(iStringaConnessione, iXmlIn);
-                            xmlOut = cInvioMovimenti.InvioMovimentiDB(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), Convert.ToInt32(args[5]), Convert.ToInt32(args[6]));
+                            cInvioMovimenti.InizializzaDLL(iDitta, iStringaConnessione);
+                            risposta = cInvioMovimenti.InvioMovimentiDB(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), Convert.ToInt32(args[5]), Convert.ToInt32(args[6]));
                             break;
 
                         case "RXV": // scarica registri dopo vidimazione
                             BrireRa.RegistroCaricoScarico cScaricaRegistri = new BrireRa.RegistroCaricoScarico();
-                            cScaricaRegistri.InizializzaDLL(iStringaConnessione, iXmlIn);
-                            xmlOut = cScaricaRegistri.ScaricaXMLVidimazione(Convert.ToInt32(args[3]));
+                            cScaricaRegistri.InizializzaDLL(iDitta, iStringaConnessione);
+                            risposta = cScaricaRegistri.ScaricaXMLVidimazione(Convert.ToInt32(args[3]));
                             break;
 
                         case "RGT":// gestisci transazione
                             BrireRa.RegistroCaricoScarico cGestisciTransazione = new BrireRa.RegistroCaricoScarico();
-                            cGestisciTransazione.InizializzaDLL(iStringaConnessione, iXmlIn);
-                            xmlOut = cGestisciTransazione.GestisciTransazione(args[3], args[4], args[5]);
+                            cGestisciTransazione.InizializzaDLL(iDitta, iStringaConnessione);
+                            risposta = cGestisciTransazione.GestisciTransazione(args[3], args[4], args[5]);
                             break;
 
                         case "RXM": // crea xml
                             BrireRa.RegistroCaricoScarico cCreaXml = new BrireRa.RegistroCaricoScarico();
-                            cCreaXml.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cCreaXml.InizializzaDLL(iDitta, iStringaConnessione);
                             // These two arguments are converted to Int16, so values outside
                             // -32768..32767 throw OverflowException, unlike the Int32 arguments
                             // elsewhere.
-                            xmlOut = cCreaXml.CreaXML(Convert.ToInt16(args[3]), Convert.ToInt16(args[4]), args[5], args[6], args[7]);
+                            risposta = cCreaXml.CreaXML(Convert.ToInt16(args[3]), Convert.ToInt16(args[4]), args[5], args[6], args[7]);
                             break;
 
                         case "RGP": //genera registri pdf
                             BrireRa.RegistroCaricoScarico cGeneraPdf = new BrireRa.RegistroCaricoScarico();
-                            cGeneraPdf.InizializzaDLL(iStringaConnessione, iXmlIn);
-                            xmlOut = cGeneraPdf.GeneraRegistroPDF(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), Convert.ToInt32(args[5]), Convert.ToInt32(args[6]));
+                            cGeneraPdf.InizializzaDLL(iDitta, iStringaConnessione);
+                            risposta = cGeneraPdf.GeneraRegistroPDF(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), Convert.ToInt32(args[5]), Convert.ToInt32(args[6]));
                             break;
 
                         case "RPP": // genera registri pdf di prova
                             BrireRa.RegistroCaricoScarico cGeneraPdfProva = new BrireRa.RegistroCaricoScarico();
-                            cGeneraPdfProva.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cGeneraPdfProva.InizializzaDLL(iDitta, iStringaConnessione);
                             // The first two arguments are numeric; the last three go through as
                             // text.
-                            xmlOut = cGeneraPdfProva.GeneraRegistroPDFDiProva(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), args[5], args[6], args[7]);
+                            risposta = cGeneraPdfProva.GeneraRegistroPDFDiProva(Convert.ToInt32(args[3]), Convert.ToInt32(args[4]), args[5], args[6], args[7]);
                             break;
 
                         case "RCR": // chiude registro di carico scarico
                             BrireRa.RegistroCaricoScarico cChiudiRegistro = new BrireRa.RegistroCaricoScarico();
-                            cChiudiRegistro.InizializzaDLL(iStringaConnessione, iXmlIn);
-                            xmlOut = cChiudiRegistro.ChiudiRegistroDb(Convert.ToInt32(args[3]));
+                            cChiudiRegistro.InizializzaDLL(iDitta, iStringaConnessione);
+                            risposta = cChiudiRegistro.ChiudiRegistroDb(Convert.ToInt32(args[3]));
                             break;
                        
                         case "RPR"://Invio Richiamo prove
                             BrireRa.RegistroCaricoScarico cEsp = new BrireRa.RegistroCaricoScarico();
                             // This case uses no arguments beyond the first three. The export
                             // identifier and the year are fixed in the call below.
-                            cEsp.InizializzaDLL(iStringaConnessione, iXmlIn);
+                            cEsp.InizializzaDLL(iDitta, iStringaConnessione);
 
 
                             //Creo l'esportazione: 
@@ -272,7 +272,7 @@ namespace RaltaRo
 
 
                             //Richiamo il controllo di stato: 
-                            string guid = cEsp.VerificaXML(esportazione);
+                            string esitoVerifica = cEsp.VerificaXML(esportazione);
                             // A short fixed pause between the status check and the deserialisation
                             // of its reply.
                             System.Threading.Thread.Sleep(100);
@@ -280,11 +280,11 @@ namespace RaltaRo
                             // VerificaXML is expected to return JSON for EsitoRispostaServer. If
                             // it returns null or non-JSON, this throws or gives null, and nothing
                             // in this branch catches it.
-                            var esitoServer = JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.EsitoRispostaServer>(guid);
+                            var esitoServer = JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.EsitoRispostaServer>(esitoVerifica);
 
 
                             //Interrogo la funzione EsitoTransazione: 
-                            xmlOut = cEsp.EsitoTransazione(esitoServer.transazione_id, true);
+                            risposta = cEsp.EsitoTransazione(esitoServer.transazione_id, true);
 
 
                             break;
@@ -298,7 +298,7 @@ namespace RaltaRo
                 // which also builds its own CA_Rentri.
                 case "X":// richieste che permettono di MEMORIZZARE XFIR
                     BrireRa.XFIR cXFIRinstance = new BrireRa.XFIR();
-                    cXFIRinstance.InizializzaDLL(iStringaConnessione, iXmlIn);
+                    cXFIRinstance.InizializzaDLL(iDitta, iStringaConnessione);
 
                     // Substring(1) takes everything after the first character. Sub-codes can have
                     // one or two letters, for example "XT" versus "XTP", and must match exactly.
@@ -310,118 +310,117 @@ namespace RaltaRo
                         case "G": // crea xml - solo xml di ingresso
                             try
                             {
-                                string numeroRegistrazione = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.GeneraXFIR(numeroRegistrazione, nomeXml);
+                                string codiceBlocco = args[3];
+                                string jsonXfir = args[4];
+                                risposta = cXFIRinstance.GeneraXFIR(codiceBlocco, jsonXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "E": // verifica transazione 
                             try
                             {
-                                string esitoTransazione = args[3];
-                                string regionale = args[4];
-                                xmlOut = cXFIRinstance.EsitoTransazione(esitoTransazione, regionale);
+                                string transazioneId = args[3];
+                                string proprieta = args[4];
+                                risposta = cXFIRinstance.EsitoTransazione(transazioneId, proprieta);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "V": //verifica stato
                             try
                             {
-                                string xfirCodeXfir = args[3];
-                                xmlOut = cXFIRinstance.VerificaStato(xfirCodeXfir);
+                                string numeroXfir = args[3];
+                                risposta = cXFIRinstance.VerificaStato(numeroXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "D": //controlla dettaglio
                             try
                             {
-                                string xfirid = args[3]; 
-                                xmlOut = cXFIRinstance.Dettaglio(xfirid);
+                                string numeroXfir = args[3]; 
+                                risposta = cXFIRinstance.Dettaglio(numeroXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "T":// aggiungi dati trasporto
                             try
                             {
-                                string id = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.AggiungiDatiTrasporto(id, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonDatiTrasporto = args[4];
+                                risposta = cXFIRinstance.AggiungiDatiTrasporto(numeroXfir, jsonDatiTrasporto);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "Q":// imposta quantità
                             try
                             {
-                                string id = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.ImpostaQuantita(id, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonQuantita = args[4];
+                                risposta = cXFIRinstance.ImpostaQuantita(numeroXfir, jsonQuantita);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "C": // codifiche xfir_code
                             try
                             {
-                                // The input here comes from args[3], not from iXmlIn, which only
-                                // went to InizializzaDLL.
-                                string xmlIn = args[3];
-                                xmlOut = cXFIRinstance.Codifiche(xmlIn);
+                                // The code-table name comes from args[3].
+                                string codifica = args[3];
+                                risposta = cXFIRinstance.Codifiche(codifica);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "P": // stampa pdf
                             try
                             {
-                                string idPdf = args[3];
-                                xmlOut = cXFIRinstance.StampaPDF(idPdf);
+                                string numeroXfir = args[3];
+                                risposta = cXFIRinstance.StampaPDF(numeroXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
@@ -429,90 +428,90 @@ namespace RaltaRo
                         case "L": // elenco formulario xml
                             try
                             {
-                                string Codice = args[3];
-                                xmlOut = cXFIRinstance.ElencoFormulari(Codice);
+                                string jsonFiltri = args[3];
+                                risposta = cXFIRinstance.ElencoFormulari(jsonFiltri);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "X": // annulla xfir
                             try
                             {
-                                string id = args[3];
-                                xmlOut = cXFIRinstance.AnnullaXFIR(id);
+                                string numeroXfir = args[3];
+                                risposta = cXFIRinstance.AnnullaXFIR(numeroXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "A":// aggiungi annotazione
                             try
                             {
-                                string idFormulario = args[3];
-                                string annotazione = args[4];
-                                xmlOut = cXFIRinstance.AggiungiAnnotazione(idFormulario, annotazione);
+                                string numeroXfir = args[3];
+                                string jsonNote = args[4];
+                                risposta = cXFIRinstance.AggiungiAnnotazione(numeroXfir, jsonNote);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "N": // imposta note per l'annullamento
                             try
                             {
-                                string idAnnullamento = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.ImpostaNoteAnnullamento(idAnnullamento, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonNote = args[4];
+                                risposta = cXFIRinstance.ImpostaNoteAnnullamento(numeroXfir, jsonNote);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "M": //modifica XFIR
                             try
                             {
-                                string idModifica = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.ModificaXFIR(idModifica, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonXfir = args[4];
+                                risposta = cXFIRinstance.ModificaXFIR(numeroXfir, jsonXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "F": //firma XFIR
                             try
                             {
-                                string numeroFir = args[3];
-                                string Id = args[4];
-                                string socEmissioneDate = args[5];
+                                string numeroXfir = args[3];
+                                string credentialsId = args[4];
+                                string tipoFirma = args[5];
 
-                                xmlOut = cXFIRinstance.FirmaXFIR(numeroFir, Id, socEmissioneDate);
+                                risposta = cXFIRinstance.FirmaXFIR(numeroXfir, credentialsId, tipoFirma);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
@@ -522,159 +521,159 @@ namespace RaltaRo
                                 // Credentials are read through CA_Rentri. The XFIR instance
                                 // initialised above is not used in this case.
                                 BrireRa.CA_Rentri objRentri = new BrireRa.CA_Rentri();
-                                objRentri.InizializzaDLL(iStringaConnessione, iXmlIn);
+                                objRentri.InizializzaDLL(iDitta, iStringaConnessione);
 
-                                string codiceFiscale = args[3];
-                                xmlOut = objRentri.DettaglioCredenziali(codiceFiscale);
+                                string credentialsId = args[3];
+                                risposta = objRentri.DettaglioCredenziali(credentialsId);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "S": //scarica pdf
                             try
                             {
-                                string xfirid = args[3];
-                                xmlOut = cXFIRinstance.DownloadXFIR(xfirid);
+                                string numeroXfir = args[3];
+                                risposta = cXFIRinstance.DownloadXFIR(numeroXfir);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "TP": //aggiungi trasbordo parziale
                             try
                             {
-                                string idTrasbordoParziale = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.AggiungiTrasbordoParziale(idTrasbordoParziale, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonTrasbordo = args[4];
+                                risposta = cXFIRinstance.AggiungiTrasbordoParziale(numeroXfir, jsonTrasbordo);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "TT": //aggiungi trasbordo totale
                             try
                             {
-                                string idTrasbordoTotale = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.AggiungiTrasbordoTotale(idTrasbordoTotale, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonTrasbordo = args[4];
+                                risposta = cXFIRinstance.AggiungiTrasbordoTotale(numeroXfir, jsonTrasbordo);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "ST": //aggiungi sosta tecnica
                             try
                             {
-                                string idSostaTecnica = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.AggiungiSostaTecnica(idSostaTecnica, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonSostaTecnica = args[4];
+                                risposta = cXFIRinstance.AggiungiSostaTecnica(numeroXfir, jsonSostaTecnica);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "SD": //aggiungi nuovo destinatario
                             try
                             {
-                                string idNuovoDestinatario = args[3];
-                                string nomeXml = args[4];
-                                xmlOut = cXFIRinstance.AggiungiNuovoDestinatario(idNuovoDestinatario, nomeXml);
+                                string numeroXfir = args[3];
+                                string jsonDestinatario = args[4];
+                                risposta = cXFIRinstance.AggiungiNuovoDestinatario(numeroXfir, jsonDestinatario);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "TD": //effettua trasmissione dati
                             try
                             {
-                                string idTrasmissioneDati = args[3];
-                                string nomeXml = args[4];
-                                string soc_emissione_date = args[5];
-                                string referente = args[6];
+                                string numeroIscrizioneSito = args[3];
+                                string jsonTrasmissioneXfir = args[4];
+                                string numeroIscrizioneSitoProduttore = args[5];
+                                string tipoTrasmissione = args[6];
 
-                                xmlOut = cXFIRinstance.TrasmissioneDatiXFIR(idTrasmissioneDati, nomeXml, soc_emissione_date, referente);
+                                risposta = cXFIRinstance.TrasmissioneDatiXFIR(numeroIscrizioneSito, jsonTrasmissioneXfir, numeroIscrizioneSitoProduttore, tipoTrasmissione);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "TX": //annulla trasmissione dati
                             try
                             {
-                                string idTrasmissioneDati = args[3];
-                                string reason = args[4];
-                                string referente = args[5];
-                                xmlOut = cXFIRinstance.AnnullaTrasmissioneXFIR(idTrasmissioneDati, reason, referente);
+                                string numeroIscrizioneSito = args[3];
+                                string identificativo = args[4];
+                                string tipoTrasmissione = args[5];
+                                risposta = cXFIRinstance.AnnullaTrasmissioneXFIR(numeroIscrizioneSito, identificativo, tipoTrasmissione);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "DT": //dettaglio trasmissione dati
                             try
                             {
-                                string idTrasmissioneDati = args[3];
-                                string type = args[4];
-                                string codiceXfir = args[5];
+                                string numeroIscrizioneSito = args[3];
+                                string identificativo = args[4];
+                                string tipoTrasmissione = args[5];
 
-                                xmlOut = cXFIRinstance.DettaglioTrasmissione(idTrasmissioneDati, type, codiceXfir);
+                                risposta = cXFIRinstance.DettaglioTrasmissione(numeroIscrizioneSito, identificativo, tipoTrasmissione);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
                         case "ET": //ritorna elenco trasmissioni effettuate
                             try
                             {
-                                // page, size and order are passed through as text with no numeric
-                                // check here.
-                                string page = args[3];
-                                string size = args[4];
-                                string order = args[5];
-                                xmlOut = cXFIRinstance.TrasmissioniEffettuate(page, size, order);
+                                // The three arguments are passed through as text, with no check
+                                // here.
+                                string numeroIscrizioneSito = args[3];
+                                string jsonFiltri = args[4];
+                                string tipoTrasmissione = args[5];
+                                risposta = cXFIRinstance.TrasmissioniEffettuate(numeroIscrizioneSito, jsonFiltri, tipoTrasmissione);
 
                             }
                             catch (Exception ex)
                             {
                                 BrireRa.Classi.Common.Funzioni.ScriviLog(ex.Message, "S");
-                                xmlOut = "ER|" + ex.Message;
+                                risposta = "ER|" + ex.Message;
                             }
                             break;
 
@@ -686,9 +685,9 @@ namespace RaltaRo
                     break;
             }
 
-            // Only branches that assign xmlOut change the reply. Every other path returns an empty
+            // Only branches that assign risposta change the reply. Every other path returns an empty
             // string.
-            return xmlOut;
+            return risposta;
         }
 
     }
