@@ -75,7 +75,6 @@ namespace RaltaRo
             {
                 BrireRa.XFIR xfir = new BrireRa.XFIR();
                 // Some handlers initialize through xfir.rentri and others through xfir itself.
-                // Keep whichever form the handler already uses.
                 xfir.rentri.InizializzaDLL(this.txtDitta.Text, this.txtODBC.Text);
                 string risultato = xfir.AcquisisciVisibilita(this.txtNumeroFIR.Text);
                 MessageBox.Show(risultato, "XFIR", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -134,7 +133,7 @@ namespace RaltaRo
             {
                 BrireRa.XFIR xfir = new BrireRa.XFIR();
                 BrireRa.Classi.Rentri.ModelliAPI.XFIR.ElencoFormulariRequest elenco = new BrireRa.Classi.Rentri.ModelliAPI.XFIR.ElencoFormulariRequest();
-                string esenco = "";
+                string strDaCodificare = "";
                 xfir.InizializzaDLL(this.txtDitta.Text, this.txtODBC.Text);
                 elenco.codice_blocco = this.txtBlocco.Text;
                 // The subject identifier comes from xfir.rentri.Ditta, so this line stays below
@@ -144,10 +143,10 @@ namespace RaltaRo
                 // JSON. For example, "{}" is the bytes 7B 7D, which encode to "e30=".
                 // CreaCredenziali, AggiungiAnnotazione and TrasmissioneDatiXFIR receive their
                 // payloads the same way.
-                esenco = JsonConvert.SerializeObject(elenco);
-                byte[] bytesDaCodificare = Encoding.UTF8.GetBytes(esenco);
-                esenco = Convert.ToBase64String(bytesDaCodificare);
-                string risultato = xfir.ElencoFormulari(esenco);
+                strDaCodificare = JsonConvert.SerializeObject(elenco);
+                byte[] bytesDaCodificare = Encoding.UTF8.GetBytes(strDaCodificare);
+                strDaCodificare = Convert.ToBase64String(bytesDaCodificare);
+                string risultato = xfir.ElencoFormulari(strDaCodificare);
                 frmResult frm = new frmResult();
                 frm.res = risultato;
                 frm.Show();
@@ -165,8 +164,7 @@ namespace RaltaRo
                     // Replace removes every "OK|" in the string, not only the leading one. The
                     // JSON that follows must not contain that sequence.
                     risultato = risultato.Replace("OK|", "");
-                    BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse xfirstampaPDF = new BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse();
-                    xfirstampaPDF = Newtonsoft.Json.JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse>(risultato);
+                    BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse xfirstampaPDF = Newtonsoft.Json.JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse>(risultato);
                     byte[] bytesPDF = Convert.FromBase64String(xfirstampaPDF.content);
                     // GetTempPath ends with a directory separator, so nome_file can be appended
                     // directly. WriteAllBytes overwrites any file already there with that name.
@@ -198,14 +196,12 @@ namespace RaltaRo
                     risultato = risultato.Replace("OK|", "");
                     // The download reply is read with the print reply type. Only its content and
                     // nome_file fields are used here.
-                    BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse xfirstampaPDF = new BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse();
-                    xfirstampaPDF = Newtonsoft.Json.JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse>(risultato);
+                    BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse xfirstampaPDF = Newtonsoft.Json.JsonConvert.DeserializeObject<BrireRa.Classi.Rentri.ModelliAPI.XFIR.StampaXFIRResponse>(risultato);
                     byte[] bytesPDF = Convert.FromBase64String(xfirstampaPDF.content);
                     // The same bytes are both written to disk and decoded as UTF-8 text for the
                     // result window. If the download is not text, the window shows replacement
                     // characters, but the file on disk is unaffected.
-                    string daDecodificare = Encoding.UTF8.GetString(bytesPDF);
-                    risultato = daDecodificare;
+                    risultato = Encoding.UTF8.GetString(bytesPDF);
                     System.IO.File.WriteAllBytes(System.IO.Path.GetTempPath() + xfirstampaPDF.nome_file, bytesPDF);
                 }
 
@@ -272,12 +268,12 @@ namespace RaltaRo
 
             private void btnBoarding_Click(object sender, EventArgs e)
             {
-                string BoardingID = "00000000-0000-0000-0000-000000000000";
-                string CodiceFiscale = "000000"; ;
+                string qrcodeToken = "00000000-0000-0000-0000-000000000000";
+                string pin = "000000";
                 BrireRa.CA_Rentri credenziali = new BrireRa.CA_Rentri();
                 credenziali.InizializzaDLL(this.txtDitta.Text, this.txtODBC.Text);
                 // Both arguments are fixed values, not read from the form.
-                string risultato = credenziali.InformazioniBoarding(BoardingID, CodiceFiscale);
+                string risultato = credenziali.InformazioniBoarding(qrcodeToken, pin);
 
                 frmResult frm = new frmResult();
                 frm.res = risultato;
