@@ -324,7 +324,7 @@ namespace RaltaRo.Classi.Rentri.XML
             // 12 to 15, while the count below is still 3.
             long progressivoDa = operazioniXML.Min(m => m.ReperisciProgressivo());
             long progressivoA = operazioniXML.Max(m => m.ReperisciProgressivo());
-            int numRegistazioni = operazioniXML.Count;
+            int numRegistrazioni = operazioniXML.Count;
 
             //dichiaro oggetto-serializzabile-contenitore-movimenti dentro <messaggio>date-to-rentri</messaggio>
             var registroPrincipale = new RegistroXML();
@@ -338,7 +338,7 @@ namespace RaltaRo.Classi.Rentri.XML
                 Anno = anno,
                 ProgressivoDa = progressivoDa,
                 ProgressivoA = progressivoA,
-                NumeroRegistrazioni = numRegistazioni,
+                NumeroRegistrazioni = numRegistrazioni,
                 DataCreazione = DateTime.UtcNow.ToString("O"),
                 Items = operazioniXML.ToArray()
             };
@@ -355,7 +355,7 @@ namespace RaltaRo.Classi.Rentri.XML
         {
             long progressivoDa = operazioniXML.Min(m => m.ReperisciProgressivo());
             long progressivoA = operazioniXML.Max(m => m.ReperisciProgressivo());
-            int numRegistazioni = operazioniXML.Count;
+            int numRegistrazioni = operazioniXML.Count;
 
             //dichiaro oggetto-serializzabile-contenitore-movimenti dentro <messaggio>date-to-rentri</messaggio>
             var registroPrincipale = new RegistroXML();
@@ -370,7 +370,7 @@ namespace RaltaRo.Classi.Rentri.XML
                 Anno = anno,
                 ProgressivoDa = progressivoDa,
                 ProgressivoA = progressivoA,
-                NumeroRegistrazioni = numRegistazioni,
+                NumeroRegistrazioni = numRegistrazioni,
                 DataCreazione = dataCreazione,
                 Items = operazioniXML.ToArray()
             };
@@ -387,7 +387,7 @@ namespace RaltaRo.Classi.Rentri.XML
         {
             long progressivoDa = operazioniXML.Min(m => m.ReperisciProgressivo());
             long progressivoA = operazioniXML.Max(m => m.ReperisciProgressivo());
-            int numRegistazioni = operazioniXML.Count;
+            int numRegistrazioni = operazioniXML.Count;
 
             //dichiaro oggetto-serializzabile-contenitore-movimenti dentro <messaggio>date-to-rentri</messaggio>
             var registroPrincipale = new RegistroXML();
@@ -402,7 +402,7 @@ namespace RaltaRo.Classi.Rentri.XML
                 Anno = anno,
                 ProgressivoDa = progressivoDa,
                 ProgressivoA = progressivoA,
-                NumeroRegistrazioni = numRegistazioni,
+                NumeroRegistrazioni = numRegistrazioni,
                 DataCreazione = dataCreazione,
                 Items = operazioniXML.ToArray()
             };
